@@ -10,8 +10,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Data.SqlClient;
 using DevExpress.Web.ASPxGridView;
 using DevExpress.Web.ASPxGridView.Export;
-using CrystalDecisions.CrystalReports.Engine;
-using CrystalDecisions.Shared;
 using System.IO;
 using System.Data.OleDb;
 

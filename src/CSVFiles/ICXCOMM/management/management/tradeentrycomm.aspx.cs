@@ -12,8 +12,6 @@ using System.Xml.Linq;
 using System.Data.SqlClient;
 using DevExpress.Web.ASPxGridView;
 using DevExpress.Web.ASPxGridView.Export;
-using CrystalDecisions.CrystalReports.Engine;
-using CrystalDecisions.Shared;
 
 
 
