@@ -1,0 +1,139 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class ChargesTests
+{
+    const string TI = "/management/management/TradeIncentive.aspx", MCG = "/management/management/MasterChargeGroup.aspx", CGP = "/management/management/cntrgenpattern.aspx";
+
+    static string Id(string sql) => Site.Scalar(sql).ToString();
+
+    static async Task<(Site site, string html, string seg, string grp)> TradeIncentives()
+    {
+        string cmp = Site.Unique("C"), exch = Site.Unique("X"), grp = Site.Unique("G");
+        Site.Exec($"insert into tbl_master_exchange (exh_cntId, exh_shortName) values ('{exch}','{exch}')");
+        string seg = Id($"insert into tbl_master_companyExchange (exch_compId, exch_exchId, exch_segmentId) values ('{cmp}','{exch}','CM') returning exch_internalId");
+        string segId = Id($"insert into tbl_master_segment (seg_name) values ('{exch}-CM') returning seg_id");
+        Site.Exec($"insert into Master_ChargeGroup (ChargeGroup_Type, ChargeGroup_Name, ChargeGroup_Code) values (2,'{grp}name','{grp}')");
+        string ins = "insert into Config_TradeIncentive (TradeIncentive_CompanyID, TradeIncentive_SegmentID, TradeIncentive_DateFrom, TradeIncentive_DateTo, TradeIncentive_ProductType, TradeIncentive_TradeType, TradeIncentive_TranType, TradeIncentive_Rate, TradeIncentive_GroupCode) values ";
+        Id(ins + $"('{cmp}',{seg},'2026-04-01',null,'1','2','1',{seg}.25,'{grp}') returning TradeIncentive_ID");
+        Id(ins + $"('{cmp}',{seg},'2025-04-01','2026-03-31','2','3','2',{seg}.75,'{grp}') returning TradeIncentive_ID");
+        var site = await Site.SignIn(Site.NewUser(cmp, seg, "1", segId));
+        return (site, await site.Get(TI), seg, grp);
+    }
+
+    static string Row(string html, string text) => Regex.Match(html, "<tr[^>]*>(?:(?!</tr>).)*" + Regex.Escape(text) + ".*?</tr>", RegexOptions.Singleline).Value;
+
+    [Fact]
+    public async Task TradeIncentivesListSegmentRowsAndDisableCommandOfEndedOnes()
+    {
+        var (site, html, seg, grp) = await TradeIncentives();
+        string open = Row(html, seg + ".25"), closed = Row(html, seg + ".75");
+        Assert.Contains("01 Apr 2026", open);
+        Assert.Contains("All", open);
+        Assert.Contains("Futures", open);
+        Assert.Contains("Passive", open);
+        Assert.Contains("Buy", open);
+        Assert.Contains(grp + "name", open);
+        Assert.Contains("DXDELETE|", open);
+        Assert.Contains("31 Mar 2026", closed);
+        Assert.Contains("OpenPos", closed);
+        Assert.Contains("dxDisabled", closed);
+        Assert.DoesNotContain("DXDELETE|", closed);
+        html = await site.PostBack(html, target: "ServiceTaxGrid", argument: "r");
+        Assert.Contains(seg + ".75", html);
+    }
+
+    [Fact]
+    public async Task ExportFilesCarryTheGridRows()
+    {
+        var (site, html, seg, _) = await TradeIncentives();
+        foreach (var f in new[] { "2", "3", "4" })
+        {
+            var r = await site.PostBackRaw(html, new() { ["cmbExport"] = f }, "cmbExport");
+            string body = await r.Content.ReadAsStringAsync();
+            Assert.Contains(seg + ".25", body);
+            Assert.Contains(seg + ".75", body);
+        }
+        var pdf = await site.PostBackRaw(html, new() { ["cmbExport"] = "1" }, "cmbExport");
+        Assert.StartsWith("%PDF", await pdf.Content.ReadAsStringAsync());
+    }
+
+    static string Group(int type, string code) =>
+        Id($"insert into Master_ChargeGroup (ChargeGroup_Type, ChargeGroup_Name, ChargeGroup_Code) values ({type},'{code}name','{code}') returning ChargeGroup_ID");
+
+    static Task<string> Delete(Site site, string html, string code) =>
+        site.PostBack(html, target: "ChargeGroupGrid", argument: Regex.Match(Row(html, code + "name"), @"DXDELETE\|\d+").Value);
+
+    [Fact]
+    public async Task ChargeGroupsListedPerRequestTypeAndFreeOneDeleted()
+    {
+        string br = Site.Unique("B"), ch = Site.Unique("H"), dp = Site.Unique("D");
+        string brId = Group(1, br);
+        Group(2, ch);
+        Group(3, dp);
+        var site = await Site.SignIn(Site.NewUser("C1", "1", "1"));
+        foreach (var (type, header, mine, other) in new[] { ("BR", "Brokerage", br, ch), ("CH", "Charges", ch, dp), ("DP", "", dp, br) })
+        {
+            string page = await site.Get(MCG + "?requesttype=" + type);
+            Assert.Contains(header == "" ? "" : $"<span id=\"lblhdr\">{header}</span>", page);
+            if (header == "") Assert.DoesNotContain("id=\"lblhdr\"", page);
+            Assert.Contains(mine + "name", page);
+            Assert.DoesNotContain(other + "name", page);
+        }
+        string html = await site.Get(MCG + "?requesttype=BR");
+        html = await site.PostBack(html, target: "ChargeGroupGrid", argument: "s");
+        Assert.Contains("DXFILTER", html);
+        html = await site.PostBack(html, target: "ChargeGroupGrid", argument: "All");
+        Assert.Contains(br + "name", html);
+        html = await Delete(site, html, br);
+        Assert.Contains("Succesfully Deleted", html);
+        Assert.Contains("ChargeGroupGrid.cpDelmsg", html);
+        Assert.DoesNotContain(br + "name", html);
+        Assert.Equal(0L, Site.Scalar($"select count(*) from Master_ChargeGroup where ChargeGroup_ID={brId}"));
+    }
+
+    [Theory]
+    [InlineData("BR", 1, "insert into Config_BrokerageMain (BrokerageMain_CustomerID) values ('{0}')")]
+    [InlineData("CH", 2, "insert into Config_ServTax (ServTax_ChargeGroupID) values ('{0}'); insert into Config_TranCharge (TranCharge_ChargeGroupID) values ('{0}x')")]
+    public async Task ChargeGroupInUseIsKept(string request, int type, string use)
+    {
+        string code = Site.Unique("U"), id = Group(type, code);
+        Site.Exec(string.Format(use, code));
+        var site = await Site.SignIn(Site.NewUser("C1", "1", "1"));
+        string html = await Delete(site, await site.Get(MCG + "?requesttype=" + request), code);
+        Assert.Contains("Cannot Delete. This ProfileTrade Code Is In Use", html);
+        Assert.Contains(code + "name", html);
+        Assert.Equal(1L, Site.Scalar($"select count(*) from Master_ChargeGroup where ChargeGroup_ID={id}"));
+    }
+
+    static string Grid(string html) => Regex.Match(html, "<table id=\"gridContract\".*?</table>", RegexOptions.Singleline).Value;
+
+    static string Name(string html, string id) => Regex.Match(html, "name=\"([^\"]*" + id + ")\"").Groups[1].Value;
+
+    [Fact]
+    public async Task ContractNotePatternAddedEditedDeleted()
+    {
+        string cmp = Site.Unique("P");
+        var site = await Site.SignIn(Site.NewUser(cmp, "77", "1"));
+        string html = await site.Get(CGP);
+        Assert.Contains("Add New</th>", html);
+        const string panel = "ASPxCallbackPanel1";
+        html = await site.PostBack(html, target: panel, argument: "AddNew");
+        html = await site.PostBack(html, new() { [Name(html, "cmbType")] = "2", [Name(html, "txtTranDate")] = "01-04-2026", [Name(html, "txtContent")] = "100", [Name(html, "cmbReset")] = "C", ["hdRefresh"] = "1" }, panel, "SaveNew");
+        string id = Id($"select CntrGenPattern_ID from config_cntrgenpattern where CntrGenPattern_CompanyID='{cmp}' and CntrGenPattern_Segment=77 and CntrGenPattern_Type=2 and CntrGenPattern_StartDate='2026-04-01' and CntrGenPattern_StartNumber='100' and CntrGenPattern_Reset='C'");
+        html = await site.PostBack(html, new() { ["hdRefresh"] = "" }, "gridContract", "r");
+        string grid = Grid(html);
+        Assert.Contains("Branch + Client", grid);
+        Assert.Contains("01 Apr 2026", grid);
+        Assert.Contains("Calender Year", grid);
+        Assert.DoesNotContain("Add New</th>", html);
+        html = await site.PostBack(html, target: panel, argument: "Edit~" + id);
+        Assert.Matches("value=\"100\"", html);
+        Assert.Matches("<option selected=\"selected\" value=\"C\"", html);
+        html = await site.PostBack(html, new() { [Name(html, "cmbType")] = "1", [Name(html, "txtContent")] = "200" }, panel, "SaveOld~" + id);
+        Assert.Equal(1L, Site.Scalar($"select count(*) from config_cntrgenpattern where CntrGenPattern_ID={id} and CntrGenPattern_Type=1 and CntrGenPattern_StartNumber='200' and CntrGenPattern_Reset='C'"));
+        html = await site.PostBack(html, target: "gridContract", argument: "Delete~" + id);
+        Assert.DoesNotContain("Calender Year", Grid(html));
+        Assert.Equal(0L, Site.Scalar($"select count(*) from config_cntrgenpattern where CntrGenPattern_ID={id}"));
+    }
+}
