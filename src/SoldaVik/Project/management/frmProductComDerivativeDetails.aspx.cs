@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using DevExpress.Web.ASPxGridView;
 using DevExpress.Web.ASPxCallbackPanel;
-using DevExpress.Web.ASPxCallback;
 using DevExpress.Web.ASPxPopupControl;
 using DevExpress.Data;
 using DevExpress.Web.ASPxClasses;
