@@ -233,12 +233,13 @@ namespace DevExpress.Web.ASPxGridView
             foreach (DataColumn c in Data.Columns) values[c.ColumnName] = row[c.ColumnName];
             var e = new ASPxDataDeletingEventArgs(keys, values);
             RowDeleting?.Invoke(this, e);
-            if (e.Cancel || DataSourceID == "") return;
-            ((IDataSource)Dx.Find(this, DataSourceID)).GetView("").Delete(keys, values, (n, ex) =>
-            {
-                RowDeleted?.Invoke(this, new ASPxDataDeletedEventArgs(n, keys, values));
-                return ex == null;
-            });
+            if (DataSourceID == "") return;
+            if (!e.Cancel)
+                ((IDataSource)Dx.Find(this, DataSourceID)).GetView("").Delete(keys, values, (n, ex) =>
+                {
+                    RowDeleted?.Invoke(this, new ASPxDataDeletedEventArgs(n, keys, values));
+                    return ex == null;
+                });
             DataBind();
         }
 
