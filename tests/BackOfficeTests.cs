@@ -79,9 +79,9 @@ public class BackOfficeTests
     public async Task SubBrokerageForASpecificClientNeedsTheAppEntity()
     {
         string main = Site.Unique("M"), client = Site.Unique("CL"), name = Site.Unique("Name");
-        Site.Exec($"insert into tbl_master_contact (cnt_internalid, cnt_firstName, cnt_lastName, cnt_ucc) values ('{client}','{name}','Shah','U1')");
+        Site.Exec($"insert into tbl_master_contact (cnt_internalid, cnt_firstName, cnt_middleName, cnt_lastName, cnt_ucc) values ('{client}','{name}','K','Shah','U1')");
         var site = await User("1");
-        Assert.Contains($"{client}|{name} Shah[U1]", await site.Get($"/management/SearchAjax.aspx?search=SearchSUBBRKGSETUP_BRKGCLIENTGROUP&type=2&q={name}"));
+        Assert.Contains($"{client}|{name} K Shah[U1]", await site.Get($"/management/SearchAjax.aspx?search=SearchSUBBRKGSETUP_BRKGCLIENTGROUP&type=2&q={name}"));
         string html = await site.PostBack(await site.Get(SubUrl(main)), new() { ["ddlapplfor"] = "2", ["btnSave"] = "Save" });
         Assert.Contains("Please Enter App. Entity!!", html);
         Assert.Equal(0L, Site.Scalar($"select count(*) from Config_SUBBrokerageDetail where SUBBrokerageDetail_MainID='{main}'"));
@@ -124,7 +124,7 @@ public class BackOfficeTests
         string ticker = Site.Unique("SILVER");
         Site.Exec($"insert into Master_Commodity (Commodity_ProductID, Commodity_ExchangeSegmentID, Commodity_TickerSymbol, Commodity_ExpiryDate, Commodity_TradingUnitID) values ({product},7,'{ticker}','2026-12-31',{uom})");
         var site = await User("7");
-        string html = await site.Get(PCD + product);
+        string html = await site.PostBack(await site.Get(PCD + product), target: "ASPxCallbackPanel1", argument: "Add");
         var fields = new Dictionary<string, string> { ["txtTickerSymbol"] = "", ["ddlTradingUnit"] = uom, ["dtpExpiryDate"] = "31-12-2026" };
         Assert.Equal("TickerSymbol is Required", Js(await site.PostBack(html, fields, "ASPxCallbackPanel1", "Add_Save"), "ASPxCallbackPanel1", "cpIsInsert"));
         fields["txtTickerSymbol"] = ticker;
