@@ -47,15 +47,13 @@ public class ChargesTests
     public async Task ExportFilesCarryTheGridRows()
     {
         var (site, html, seg, _) = await TradeIncentives();
-        foreach (var f in new[] { "2", "3", "4" })
+        foreach (var f in new[] { "1", "2", "3", "4" })
         {
             var r = await site.PostBackRaw(html, new() { ["cmbExport"] = f }, "cmbExport");
             string body = await r.Content.ReadAsStringAsync();
             Assert.Contains(seg + ".25", body);
             Assert.Contains(seg + ".75", body);
         }
-        var pdf = await site.PostBackRaw(html, new() { ["cmbExport"] = "1" }, "cmbExport");
-        Assert.StartsWith("%PDF", await pdf.Content.ReadAsStringAsync());
     }
 
     static string Group(int type, string code) =>
@@ -80,11 +78,19 @@ public class ChargesTests
             Assert.Contains(mine + "name", page);
             Assert.DoesNotContain(other + "name", page);
         }
-        string html = await site.Get(MCG + "?requesttype=BR");
-        html = await site.PostBack(html, target: "ChargeGroupGrid", argument: "s");
-        Assert.Contains("DXFILTER", html);
-        html = await site.PostBack(html, target: "ChargeGroupGrid", argument: "All");
+        string br2 = Site.Unique("B"), html = "";
+        Group(1, br2);
+        foreach (var show in new[] { new Dictionary<string, string> { ["btnFilter"] = "Search" }, null })
+        {
+            html = await site.Get(MCG + "?requesttype=BR");
+            html = await site.PostBack(html, show, show == null ? "ChargeGroupGrid" : "", show == null ? "s" : "");
+            Assert.Contains("dxgvFilterRow", html);
+        }
+        html = await site.PostBack(html, target: "ChargeGroupGrid", argument: "DXFILTER|ChargeGroup_Name|" + br);
         Assert.Contains(br + "name", html);
+        Assert.DoesNotContain(br2 + "name", html);
+        html = await site.PostBack(html, target: "ChargeGroupGrid", argument: "All");
+        Assert.Contains(br2 + "name", html);
         html = await Delete(site, html, br);
         Assert.Contains("Succesfully Deleted", html);
         Assert.Contains("ChargeGroupGrid.cpDelmsg", html);
