@@ -87,10 +87,8 @@ public partial class management_TradeICEXCOMM : System.Web.UI.Page
 
 
                 pageSize = 5;
-                pagecount = (ds.Tables[0].Rows.Count / pageSize) + 1;
+                pagecount = (ds.Tables[0].Rows.Count - 1) / pageSize + 1;
                 TotalPages.Value = pagecount.ToString();
-                grdTradeProcess.PageIndex = pageindex;
-                CurrentPage.Value = pageindex.ToString();
 
                 if (pageindex <= 0)
                 {
@@ -109,6 +107,8 @@ public partial class management_TradeICEXCOMM : System.Web.UI.Page
                     pageindex = int.Parse(TotalPages.Value.ToString()) - 1;
                     ScriptManager.RegisterStartupScript(this, this.GetType(), "hide3", "Disable('N');", true);
                 }
+                grdTradeProcess.PageIndex = pageindex;
+                CurrentPage.Value = pageindex.ToString();
                 grdTradeProcess.DataSource = ds;
                 grdTradeProcess.DataBind();
             }
