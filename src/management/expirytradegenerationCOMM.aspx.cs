@@ -607,7 +607,7 @@ public partial class management_expirytradegenerationCOMM : System.Web.UI.Page, 
             TextBox EXCQTY = (TextBox)row.FindControl("txtEXCQTY");
             TextBox ASNQTY = (TextBox)row.FindControl("txtASNQTY");
 
-            for (int i = 0; i < ds.Tables[1].Rows.Count; i++)
+            int i = row.DataItemIndex;
             {
                 if (ds.Tables[1].Rows[i]["EXCQTY"] != DBNull.Value)
                 {
