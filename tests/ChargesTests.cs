@@ -114,8 +114,6 @@ public class ChargesTests
 
     static string Grid(string html) => Regex.Match(html, "<table id=\"gridContract\".*?</table>", RegexOptions.Singleline).Value;
 
-    static string Name(string html, string id) => Regex.Match(html, "name=\"([^\"]*" + id + ")\"").Groups[1].Value;
-
     [Fact]
     public async Task ContractNotePatternAddedEditedDeleted()
     {
@@ -125,7 +123,7 @@ public class ChargesTests
         Assert.Contains("Add New</th>", html);
         const string panel = "ASPxCallbackPanel1";
         html = await site.PostBack(html, target: panel, argument: "AddNew");
-        html = await site.PostBack(html, new() { [Name(html, "cmbType")] = "2", [Name(html, "txtTranDate")] = "01-04-2026", [Name(html, "txtContent")] = "100", [Name(html, "cmbReset")] = "C", ["hdRefresh"] = "1" }, panel, "SaveNew");
+        html = await site.PostBack(html, new() { ["cmbType"] = "2", ["txtTranDate"] = "01-04-2026", ["txtContent"] = "100", ["cmbReset"] = "C", ["hdRefresh"] = "1" }, panel, "SaveNew");
         string id = Id($"select CntrGenPattern_ID from config_cntrgenpattern where CntrGenPattern_CompanyID='{cmp}' and CntrGenPattern_Segment=77 and CntrGenPattern_Type=2 and CntrGenPattern_StartDate='2026-04-01' and CntrGenPattern_StartNumber='100' and CntrGenPattern_Reset='C'");
         html = await site.PostBack(html, new() { ["hdRefresh"] = "" }, "gridContract", "r");
         string grid = Grid(html);
@@ -134,10 +132,12 @@ public class ChargesTests
         Assert.Contains("Calender Year", grid);
         Assert.DoesNotContain("Add New</th>", html);
         html = await site.PostBack(html, target: panel, argument: "Edit~" + id);
-        Assert.Matches("value=\"100\"", html);
-        Assert.Matches("<option selected=\"selected\" value=\"C\"", html);
-        html = await site.PostBack(html, new() { [Name(html, "cmbType")] = "1", [Name(html, "txtContent")] = "200" }, panel, "SaveOld~" + id);
+        Assert.Contains("value=\"100\"", html);
+        Assert.Contains("value=\"01-04-2026\"", html);
+        Assert.Contains("<option selected=\"selected\" value=\"C\"", html);
+        html = await site.PostBack(html, new() { ["cmbType"] = "1", ["txtContent"] = "200" }, panel, "SaveOld~" + id);
         Assert.Equal(1L, Site.Scalar($"select count(*) from config_cntrgenpattern where CntrGenPattern_ID={id} and CntrGenPattern_Type=1 and CntrGenPattern_StartNumber='200' and CntrGenPattern_Reset='C'"));
+        Assert.Contains("dxgvFilterRow", await site.PostBack(html, target: "gridContract", argument: "s"));
         html = await site.PostBack(html, target: "gridContract", argument: "Delete~" + id);
         Assert.DoesNotContain("Calender Year", Grid(html));
         Assert.Equal(0L, Site.Scalar($"select count(*) from config_cntrgenpattern where CntrGenPattern_ID={id}"));
