@@ -80,7 +80,7 @@ public class BackOfficeTests
     {
         string main = Site.Unique("M"), client = Site.Unique("CL"), name = Site.Unique("Name");
         Site.Exec($"insert into tbl_master_contact (cnt_internalid, cnt_firstName, cnt_middleName, cnt_lastName, cnt_ucc) values ('{client}','{name}','K','Shah','U1')");
-        var site = await User("1");
+        var site = await User("7");
         Assert.Contains($"{client}|{name} K Shah[U1]", await site.Get($"/management/SearchAjax.aspx?search=SearchSUBBRKGSETUP_BRKGCLIENTGROUP&type=2&q={name}"));
         string html = await site.PostBack(await site.Get(SubUrl(main)), new() { ["ddlapplfor"] = "2", ["btnSave"] = "Save" });
         Assert.Contains("Please Enter App. Entity!!", html);

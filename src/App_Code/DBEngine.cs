@@ -107,6 +107,7 @@ public class DBEngine
 
     public void AddDataToDropDownListToAspx(string[,] items, DevExpress.Web.ASPxEditors.ASPxComboBox combo, bool flag)
     {
+        combo.Items.Clear();
         for (int i = 0; i < items.GetLength(0); i++)
         {
             combo.Items.Add(items[i, 1], items[i, 0]);

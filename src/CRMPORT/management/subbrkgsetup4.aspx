@@ -33,13 +33,13 @@
         <table>
             <tr><td>Client</td><td><asp:Label ID="lblClientName" runat="server" /> [<asp:Label ID="lblclientid" runat="server" />]</td></tr>
             <tr><td>Market Segment</td><td><dxe:ASPxComboBox ID="ddlmarketseg" runat="server"><Items><dxe:ListEditItem Text="All" Value="1" /></Items></dxe:ASPxComboBox></td></tr>
-            <tr><td>Instrument Type</td><td><dxe:ASPxComboBox ID="ddlinstrumenttype" runat="server" /></td></tr>
-            <tr><td>Brokerage For</td><td><dxe:ASPxComboBox ID="ddlbrokeragefor" runat="server" /></td></tr>
+            <tr><td>Instrument Type</td><td><dxe:ASPxComboBox ID="ddlinstrumenttype" runat="server"><Items><dxe:ListEditItem Text="All" Value="1" /></Items></dxe:ASPxComboBox></td></tr>
+            <tr><td>Brokerage For</td><td><dxe:ASPxComboBox ID="ddlbrokeragefor" runat="server"><Items><dxe:ListEditItem Text="All" Value="1" /><dxe:ListEditItem Text="Specific Instrument" Value="2" /></Items></dxe:ASPxComboBox></td></tr>
             <tr><td id="td_prdid" runat="server" style="display:none">Product</td>
                 <td id="td_prdidtxt" runat="server" style="display:none"><asp:TextBox ID="txtproductid" runat="server" /><asp:TextBox ID="txtproductid_hidden" runat="server" style="display:none" /></td></tr>
-            <tr><td>Brokerage Type</td><td><dxe:ASPxComboBox ID="ddlbrokeragetype" runat="server" /></td></tr>
+            <tr><td>Brokerage Type</td><td><dxe:ASPxComboBox ID="ddlbrokeragetype" runat="server"><Items><dxe:ListEditItem Text="Delivery" Value="1" /><dxe:ListEditItem Text="Square-Off" Value="2" /></Items></dxe:ASPxComboBox></td></tr>
             <tr><td>Transaction Type</td><td><dxe:ASPxComboBox ID="ddltransttype" runat="server"><Items><dxe:ListEditItem Text="Buy" Value="1" /><dxe:ListEditItem Text="Sell" Value="2" /><dxe:ListEditItem Text="Both" Value="3" /></Items></dxe:ASPxComboBox></td></tr>
-            <tr><td>Calculate On</td><td><dxe:ASPxComboBox ID="ddlcalculateon" runat="server" /></td></tr>
+            <tr><td>Calculate On</td><td><dxe:ASPxComboBox ID="ddlcalculateon" runat="server"><Items><dxe:ListEditItem Text="Market Price" Value="1" /><dxe:ListEditItem Text="Trade Value" Value="4" /></Items></dxe:ASPxComboBox></td></tr>
             <tr><td>Flat Amount</td><td><asp:TextBox ID="txtflatamt" runat="server" />
                 <dxe:ASPxComboBox ID="ddlflatper" runat="server"><Items><dxe:ListEditItem Text="Per Unit" Value="1" /><dxe:ListEditItem Text="Per Trade" Value="2" /></Items></dxe:ASPxComboBox></td></tr>
             <tr><td>Rate</td><td><asp:TextBox ID="txtrate" runat="server" /></td></tr>
