@@ -136,7 +136,7 @@ class Session(NetworkStream net, string pgConn)
                 w.Done(tok, (more ? 1 : 0) | (r.RecordsAffected >= 0 ? 0x10 : 0), 0xC3, Math.Max(0, r.RecordsAffected));
                 return true;
             }
-            var names = Enumerable.Range(0, r.FieldCount).Select(i => ids.GetValueOrDefault(r.GetName(i), r.GetName(i))).ToList();
+            var names = Enumerable.Range(0, r.FieldCount).Select(i => r.GetName(i)).Select(n => n == n.ToLowerInvariant() ? ids.GetValueOrDefault(n, n) : n).ToList();
             var types = Enumerable.Range(0, r.FieldCount).Select(i => r.GetFieldType(i) == typeof(DateOnly) ? typeof(DateTime) : r.GetFieldType(i)).ToList();
             var rows = new List<object[]>();
             while (r.Read()) rows.Add(Enumerable.Range(0, r.FieldCount).Select(i => r.IsDBNull(i) ? null : r.GetValue(i) is DateOnly d ? d.ToDateTime(TimeOnly.MinValue) : r.GetValue(i)).ToArray());
