@@ -129,7 +129,7 @@ public class BackOfficeTests
         Assert.Equal("TickerSymbol is Required", Js(await site.PostBack(html, fields, "ASPxCallbackPanel1", "Add_Save"), "ASPxCallbackPanel1", "cpIsInsert"));
         fields["txtTickerSymbol"] = ticker;
         Assert.Equal("Product Already Exists", Js(await site.PostBack(html, fields, "ASPxCallbackPanel1", "Add_Save"), "ASPxCallbackPanel1", "cpIsInsert"));
-        Assert.Equal(1L, Site.Scalar($"select count(*) from Master_Commodity where Commodity_ProductID={product}"));
+        Assert.Equal(1L, Site.Scalar($"select count(*) from Master_Commodity where Commodity_ProductID={product} and Commodity_TickerSymbol='{ticker}'"));
     }
 
     static (string insurer, string orc, string tds, string product, string prodName) Insurance()

@@ -91,7 +91,7 @@ public class TradesTests
         string cl = Client("Mira");
         int pid = Commodity(Site.Unique("TICX"), "2026-04-30");
         var ids = Enumerable.Range(1, 10).Select(i => Trade(cmp, cl, pid, "B", i)).ToArray();
-        bool Shows(string h, int i) => h.Contains($"<td>{ids[i]}</td>");
+        bool Shows(string h, int i) => h.Contains($"<td>{ids[i]}</td><td>{cl}</td>");
         string html = await site.Get(Icx + $"TradeICEXCOMM.aspx?fromdate={Day}");
         Assert.True(Shows(html, 0) && Shows(html, 4) && !Shows(html, 5));
         Assert.Contains("ChangeRowColorgrid(&#39;row4&#39;,&#39;10&#39;)", html);
