@@ -286,7 +286,7 @@ namespace DevExpress.Web.ASPxGridView
                 w.Write("<tr class=\"dxgvFilterRow\">");
                 foreach (var c in cols)
                     w.Write(c is GridViewDataColumn d
-                        ? "<td><input type=\"text\" value=\"" + HttpUtility.HtmlAttributeEncode((string)texts[d.FieldName] ?? "") + "\" onchange=\""
+                        ? "<td><input type=\"text\" value=\"" + HttpUtility.HtmlAttributeEncode((string)texts[d.FieldName] ?? "") + "\" onkeydown=\"if(event.keyCode==13){this.onchange();return false;}\" onchange=\""
                           + HttpUtility.HtmlAttributeEncode("__doPostBack('" + UniqueID + "','" + HttpUtility.JavaScriptStringEncode("DXFILTER|" + d.FieldName + "|") + "'+this.value)") + "\" /></td>"
                         : "<td></td>");
                 w.Write("</tr>");
