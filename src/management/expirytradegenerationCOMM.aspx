@@ -73,6 +73,7 @@
             <asp:Button ID="btncancel1" runat="server" Text="Cancel" OnClick="btncancel1_Click" />
             <asp:GridView ID="grdtrade" runat="server" AutoGenerateColumns="False" ShowFooter="True"
                 OnRowCreated="grdtrade_RowCreated" OnRowDataBound="grdtrade_RowDataBound">
+                <FooterStyle BackColor="Navy" />
                 <Columns>
                     <asp:TemplateField HeaderText="Client Name"><ItemTemplate>
                         <%# Eval("CLIENTNAME") %>
