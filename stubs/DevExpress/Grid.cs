@@ -180,6 +180,14 @@ namespace DevExpress.Web.ASPxGridView
             }
         }
 
+        DataView seen;
+
+        protected override void LoadViewState(object state)
+        {
+            base.LoadViewState(state);
+            seen = Rows;
+        }
+
         DataView Rows => view ?? (view = new DataView(Data) { RowFilter = Regex.Replace(FilterExpression, @"\[([^\]]+)\] Like", "Convert([$1], 'System.String') Like") });
 
         List<GridViewColumn> VisibleColumns => (Columns.Count == 0 && AutoGenerateColumns
@@ -226,11 +234,11 @@ namespace DevExpress.Web.ASPxGridView
 
         void Delete(int visibleIndex)
         {
-            var row = Rows[visibleIndex];
+            var row = (seen ?? Rows)[visibleIndex];
             var keys = new OrderedDictionary(StringComparer.OrdinalIgnoreCase);
             var values = new OrderedDictionary(StringComparer.OrdinalIgnoreCase);
             if (KeyFieldName != "") keys[KeyFieldName] = row[KeyFieldName];
-            foreach (DataColumn c in Data.Columns) values[c.ColumnName] = row[c.ColumnName];
+            foreach (DataColumn c in row.DataView.Table.Columns) values[c.ColumnName] = row[c.ColumnName];
             var e = new ASPxDataDeletingEventArgs(keys, values);
             RowDeleting?.Invoke(this, e);
             if (DataSourceID == "") return;
