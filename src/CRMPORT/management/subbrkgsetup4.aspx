@@ -3,8 +3,10 @@
 <html>
 <head runat="server">
     <title>Sub-Brokerage Detail</title>
+    <style type="text/css">td[style*="inline"] { display: table-cell !important; }</style>
     <script type="text/javascript">
         if (parent == window && !window.editwin) editwin = window;
+        if (!window.opener) opener = { PopulateGrid: function () { } };
         function SignOff() { window.location = '/Login.aspx'; }
         function combo(n) { return document.getElementsByName(n)[0]; }
         function show(ids, on) { for (var i = 0; i < ids.length; i++) document.getElementById(ids[i]).style.display = on ? 'inline' : 'none'; }
@@ -29,7 +31,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <select id="pick" size="6" style="display:none" onchange="pick(this)"></select>
+        <select id="pick" size="6" style="display:none" onchange="window.pick(this)"></select>
         <table>
             <tr><td>Client</td><td><asp:Label ID="lblClientName" runat="server" /> [<asp:Label ID="lblclientid" runat="server" />]</td></tr>
             <tr><td>Market Segment</td><td><dxe:ASPxComboBox ID="ddlmarketseg" runat="server"><Items><dxe:ListEditItem Text="All" Value="1" /></Items></dxe:ASPxComboBox></td></tr>
