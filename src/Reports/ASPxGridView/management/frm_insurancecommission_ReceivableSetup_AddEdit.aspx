@@ -35,7 +35,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <select id="pick" size="6" style="display:none" onchange="pick(this)"></select>
+        <select id="pick" size="6" style="display:none" onchange="window.pick(this)"></select>
         <input type="hidden" id="detailId" name="detailId" value="<%: Request.Form["detailId"] %>" />
         <asp:HiddenField ID="GridAdd" runat="server" />
         <asp:HiddenField ID="mainEntryID" runat="server" />
