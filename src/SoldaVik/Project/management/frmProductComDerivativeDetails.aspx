@@ -14,6 +14,8 @@
             var p = window.ASPxCallbackPanel1;
             if (p && p.cpExpiryTypeRolling == '2') document.getElementById('<%= ddlExpiryType.ClientID %>').value = '2';
             ExpiryType();
+            var r = document.getElementById('<%= hdRefresh.ClientID %>');
+            if (r.value == '1') { r.value = ''; gridDerivativesDetails.PerformCallback(''); }
             if (p && p.cpIsInsert) { alert(p.cpIsInsert); if (p.cpIsInsert == 'Successfully Saved') gridDerivativesDetails.PerformCallback(''); }
         };
     </script>
@@ -21,6 +23,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:HiddenField ID="hdnProductID" runat="server" />
+        <asp:HiddenField ID="hdRefresh" runat="server" />
         <asp:SqlDataSource ID="sqlDerivativeDetail" runat="server" ConnectionString="<%$ AppSettings:DBConnectionDefault %>" ProviderName="System.Data.SqlClient" />
         <asp:SqlDataSource ID="sqlUOM" runat="server" ConnectionString="<%$ AppSettings:DBConnectionDefault %>" ProviderName="System.Data.SqlClient" SelectCommand="select UOM_ID, UOM_ShortName from Master_UOM order by UOM_ID" />
         <dxwgv:ASPxGridView ID="gridDerivativesDetails" runat="server" ClientInstanceName="gridDerivativesDetails" KeyFieldName="Commodity_ProductSeriesID" DataSourceID="sqlDerivativeDetail"
@@ -68,7 +71,7 @@
                 </tbody>
             </table>
             <a href="javascript:void(0)" onclick="SaveNew()">Save New</a>
-            <a href="javascript:void(0)" onclick="cb('Save')">Save Changes</a>
+            <a href="javascript:void(0)" onclick="document.getElementById('<%= hdRefresh.ClientID %>').value = '1'; cb('Save')">Save Changes</a>
         </dxcp:ASPxCallbackPanel>
     </form>
 </body>
