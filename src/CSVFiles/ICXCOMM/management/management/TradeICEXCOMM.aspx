@@ -33,7 +33,7 @@
         <asp:LinkButton ID="lnkFirst" runat="server" Text="First" CommandName="First" OnCommand="NavigationLink_Click" />
         <asp:LinkButton ID="lnkPrev" runat="server" Text="Prev" CommandName="Prev" OnCommand="NavigationLink_Click" />
         <asp:Repeater ID="rptPages" runat="server">
-            <ItemTemplate><asp:LinkButton ID="lnkPage" runat="server" Text='<%# Container.ItemIndex + 1 %>' CommandName='<%# Container.ItemIndex %>' OnCommand="NavigationLink_Click" /></ItemTemplate>
+            <ItemTemplate><asp:LinkButton ID="lnkPage" runat="server" Text='<%# Container.ItemIndex + 1 %>' CommandName='<%# Container.ItemIndex %>' OnCommand="NavigationLink_Click" /> </ItemTemplate>
         </asp:Repeater>
         <asp:LinkButton ID="lnkNext" runat="server" Text="Next" CommandName="Next" OnCommand="NavigationLink_Click" />
         <asp:LinkButton ID="lnkLast" runat="server" Text="Last" CommandName="Last" OnCommand="NavigationLink_Click" />
