@@ -120,17 +120,22 @@ public class ChargesTests
         string cmp = Site.Unique("P");
         var site = await Site.SignIn(Site.NewUser(cmp, "77", "1"));
         string html = await site.Get(CGP);
-        Assert.Contains("Add New</th>", html);
+        const string addNew = "onclick=\"AddNew()\">Add New</a></th>", noMode = "id=\"hdSave\" name=\"hdSave\" />";
+        Assert.Single(Regex.Matches(html, Regex.Escape("onclick=\"AddNew()\"")));
+        Assert.Contains(addNew, html);
+        Assert.Contains(noMode, html);
         const string panel = "ASPxCallbackPanel1";
-        html = await site.PostBack(html, target: panel, argument: "AddNew");
-        html = await site.PostBack(html, new() { ["cmbType"] = "2", ["txtTranDate"] = "01-04-2026", ["txtContent"] = "100", ["cmbReset"] = "C", ["hdRefresh"] = "1" }, panel, "SaveNew");
+        html = await site.PostBack(html, new() { ["hdSave"] = "SaveNew" }, panel, "AddNew");
+        html = await site.PostBack(html, new() { ["cmbType"] = "2", ["txtTranDate"] = "01-04-2026", ["txtContent"] = "100", ["cmbReset"] = "C", ["hdSave"] = "", ["hdRefresh"] = "1" }, panel, "SaveNew");
         string id = Id($"select CntrGenPattern_ID from config_cntrgenpattern where CntrGenPattern_CompanyID='{cmp}' and CntrGenPattern_Segment=77 and CntrGenPattern_Type=2 and CntrGenPattern_StartDate='2026-04-01' and CntrGenPattern_StartNumber='100' and CntrGenPattern_Reset='C'");
         html = await site.PostBack(html, new() { ["hdRefresh"] = "" }, "gridContract", "r");
         string grid = Grid(html);
         Assert.Contains("Branch + Client", grid);
         Assert.Contains("01 Apr 2026", grid);
         Assert.Contains("Calender Year", grid);
-        Assert.DoesNotContain("Add New</th>", html);
+        Assert.DoesNotContain("AddNew()\">", html);
+        Assert.DoesNotContain($"<td>{id}</td>", grid);
+        Assert.Contains(noMode, html);
         html = await site.PostBack(html, target: panel, argument: "Edit~" + id);
         Assert.Contains("value=\"100\"", html);
         Assert.Contains("value=\"01-04-2026\"", html);
@@ -138,8 +143,9 @@ public class ChargesTests
         html = await site.PostBack(html, new() { ["cmbType"] = "1", ["txtContent"] = "200" }, panel, "SaveOld~" + id);
         Assert.Equal(1L, Site.Scalar($"select count(*) from config_cntrgenpattern where CntrGenPattern_ID={id} and CntrGenPattern_Type=1 and CntrGenPattern_StartNumber='200' and CntrGenPattern_Reset='C'"));
         Assert.Contains("dxgvFilterRow", await site.PostBack(html, target: "gridContract", argument: "s"));
-        html = await site.PostBack(html, target: "gridContract", argument: "Delete~" + id);
+        html = await site.PostBack(html, new() { ["hdRefresh"] = "1" }, "gridContract", "Delete~" + id);
         Assert.DoesNotContain("Calender Year", Grid(html));
+        Assert.Contains(addNew, await site.PostBack(html, new() { ["hdRefresh"] = "" }, "gridContract", "r"));
         Assert.Equal(0L, Site.Scalar($"select count(*) from config_cntrgenpattern where CntrGenPattern_ID={id}"));
     }
 }

@@ -30,6 +30,8 @@ namespace DevExpress.Web.ASPxGridView
         public string EditFormCaption { get => editFormCaption ?? Caption; set => editFormCaption = value; }
         [PersistenceMode(PersistenceMode.InnerProperty), TemplateContainer(typeof(GridViewDataItemTemplateContainer))]
         public ITemplate DataItemTemplate { get; set; }
+        [PersistenceMode(PersistenceMode.InnerProperty), TemplateContainer(typeof(GridViewHeaderTemplateContainer))]
+        public ITemplate HeaderTemplate { get; set; }
     }
 
     public class GridViewDataTextColumn : GridViewDataColumn { }
@@ -51,6 +53,8 @@ namespace DevExpress.Web.ASPxGridView
         int IDataItemContainer.DataItemIndex => VisibleIndex;
         int IDataItemContainer.DisplayIndex => VisibleIndex;
     }
+
+    public class GridViewHeaderTemplateContainer : Control, INamingContainer { }
 
     public class ASPxGridViewSettings
     {
@@ -262,6 +266,15 @@ namespace DevExpress.Web.ASPxGridView
             Controls.Clear();
             templates.Clear();
             deleteEnabled.Clear();
+            for (int j = 0; j < cols.Count; j++)
+            {
+                if (!(cols[j] is GridViewDataColumn c) || c.HeaderTemplate == null) continue;
+                var t = new GridViewHeaderTemplateContainer { ID = "h" + j, EnableViewState = false };
+                c.HeaderTemplate.InstantiateIn(t);
+                Controls.Add(t);
+                t.DataBind();
+                templates[t.ID] = t;
+            }
             for (int i = 0; i < rows.Count; i++)
             {
                 var a = new ASPxGridViewCommandButtonEventArgs(i);
@@ -287,7 +300,15 @@ namespace DevExpress.Web.ASPxGridView
             var rows = Rows;
             AddAttributesToRender(w);
             w.RenderBeginTag("table");
-            w.Write("<tr>" + string.Concat(cols.Select(c => "<th>" + HttpUtility.HtmlEncode(c.Caption) + "</th>")) + "</tr>");
+            w.Write("<tr>");
+            for (int j = 0; j < cols.Count; j++)
+            {
+                w.Write("<th>");
+                if (templates.TryGetValue("h" + j, out var h)) h.RenderControl(w);
+                else w.Write(HttpUtility.HtmlEncode(cols[j].Caption));
+                w.Write("</th>");
+            }
+            w.Write("</tr>");
             if (Settings.ShowFilterRow)
             {
                 var texts = Table("FT");

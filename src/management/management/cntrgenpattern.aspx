@@ -9,9 +9,10 @@
         function mode() { return document.getElementById('hdSave'); }
         function AddNew() { mode().value = 'SaveNew'; cbp.PerformCallback('AddNew'); }
         function EditRow(id) { mode().value = 'SaveOld~' + id; cbp.PerformCallback('Edit~' + id); }
-        function DeleteRow(id) { if (confirm('Do You Want To Delete This Record ???')) gridContract.PerformCallback('Delete~' + id); }
-        function Save() { document.getElementById('hdRefresh').value = '1'; cbp.PerformCallback(mode().value); }
+        function DeleteRow(id) { if (confirm('Do You Want To Delete This Record ???')) { document.getElementById('hdRefresh').value = '1'; gridContract.PerformCallback('Delete~' + id); } }
+        function Save() { var m = mode().value; if (m == '') return; mode().value = ''; document.getElementById('hdRefresh').value = '1'; cbp.PerformCallback(m); }
         window.onload = function () {
+            document.getElementById('ASPxCallbackPanel1').style.display = mode().value == '' ? 'none' : '';
             var r = document.getElementById('hdRefresh');
             if (r.value == '1') { r.value = ''; gridContract.PerformCallback('r'); }
         };
@@ -20,11 +21,10 @@
 <body>
     <form id="form1" runat="server">
         <h3>Contract Note Number Pattern</h3>
-        <asp:HiddenField ID="hdSave" runat="server" Value="SaveNew" />
+        <asp:HiddenField ID="hdSave" runat="server" />
         <asp:HiddenField ID="hdRefresh" runat="server" />
         <table>
             <tr>
-                <td><a href="javascript:void(0)" onclick="AddNew()">Add New</a></td>
                 <td><a href="javascript:void(0)" onclick="gridContract.PerformCallback('s')">Filter</a></td>
                 <td><a href="javascript:void(0)" onclick="gridContract.PerformCallback('All')">Show All</a></td>
             </tr>
@@ -42,7 +42,10 @@
                 <dxwgv:GridViewDataTextColumn FieldName="CntrGenPattern_ID" Caption="Delete">
                     <DataItemTemplate><a href="javascript:void(0)" onclick="DeleteRow('<%# Container.KeyValue %>')">Delete</a></DataItemTemplate>
                 </dxwgv:GridViewDataTextColumn>
-                <dxwgv:GridViewDataTextColumn FieldName="CntrGenPattern_ID" Caption="Add New" />
+                <dxwgv:GridViewDataTextColumn Caption="Add New">
+                    <HeaderTemplate><a href="javascript:void(0)" onclick="AddNew()">Add New</a></HeaderTemplate>
+                    <DataItemTemplate></DataItemTemplate>
+                </dxwgv:GridViewDataTextColumn>
             </Columns>
         </dxwgv:ASPxGridView>
         <asp:SqlDataSource ID="gridStatusDataSource" runat="server" ConnectionString="<%$ AppSettings:DBConnectionDefault %>"
