@@ -161,6 +161,10 @@ public class BackOfficeTests
         Assert.Equal("Y", Js(html, "ASPxCallbackPanel1", "cpLast"));
         Assert.Equal("2.5|2026-05-01", Site.Scalar($"select InsCommissionDetail_UpfrontRate||'|'||InsCommissionDetail_SpecialDateFrom::date from Config_InsCommissionDetail where InsCommissionDetail_MainID={main} and InsCommissionDetail_ProductID='{product}'"));
         Assert.Contains("Individual-Resident", Row(await site.PostBack(html, target: "BrokerageDetailGrid"), prodName));
+        string other = Insurance().product;
+        html = await site.PostBack(html, target: "ASPxCallbackPanel1", argument: "blnkForm");
+        html = await site.PostBack(html, new() { ["txtproduct_hidden"] = other, ["txtCommissionRate"] = "1", ["deivefrom"] = "01-05-2026", ["deriveto"] = "31-05-2026" }, "ASPxCallbackPanel1", "AddNew~~");
+        Assert.Equal("|", Site.Scalar($"select InsCommissionDetail_PremiumMode||'|'||InsCommissionDetail_BusinessType from Config_InsCommissionDetail where InsCommissionDetail_MainID={main} and InsCommissionDetail_ProductID='{other}'"));
     }
 
     [Fact]

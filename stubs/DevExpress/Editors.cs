@@ -80,6 +80,7 @@ namespace DevExpress.Web.ASPxEditors
             w.AddAttribute("name", UniqueID);
             AddAttributesToRender(w);
             w.RenderBeginTag("select");
+            if (SelectedItem == null) w.Write("<option value=\"\" selected=\"selected\"></option>");
             for (int i = 0; i < Items.Count; i++)
                 w.Write("<option value=\"" + HttpUtility.HtmlAttributeEncode(Convert.ToString(Items[i].Value)) + "\"" + (i == SelectedIndex ? " selected=\"selected\"" : "") + ">" + HttpUtility.HtmlEncode(Items[i].Text) + "</option>");
             w.RenderEndTag();

@@ -15,9 +15,10 @@
             combo('ddlapplfor').onchange = function () { show(['td_appentity', 'td_appentitytxt'], this.value != '1'); };
         }
         function lookup(box, search, extra) {
-            var x = new XMLHttpRequest(), l = document.getElementById('pick');
-            x.open('GET', '/management/SearchAjax.aspx?search=' + search + '&q=' + encodeURIComponent(box.value) + (extra || ''));
+            var x = new XMLHttpRequest(), l = document.getElementById('pick'), q = box.value;
+            x.open('GET', '/management/SearchAjax.aspx?search=' + search + '&q=' + encodeURIComponent(q) + (extra || ''));
             x.onload = function () {
+                if (box.value != q) return;
                 l.innerHTML = ''; l.box = box;
                 x.responseText.split('\n').forEach(function (r) { if (r) { var p = r.split('|'); l.add(new Option(p[1], p[0])); } });
                 box.parentNode.appendChild(l); l.style.display = l.length ? '' : 'none';

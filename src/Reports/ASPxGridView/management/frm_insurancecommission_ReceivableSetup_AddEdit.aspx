@@ -6,9 +6,10 @@
     <script type="text/javascript">
         function $(id) { return document.getElementById(id); }
         function lookup(box, search, after) {
-            var x = new XMLHttpRequest(), l = $('pick');
-            x.open('GET', '/management/SearchAjax.aspx?search=' + search + '&q=' + encodeURIComponent(box.value));
+            var x = new XMLHttpRequest(), l = $('pick'), q = box.value;
+            x.open('GET', '/management/SearchAjax.aspx?search=' + search + '&q=' + encodeURIComponent(q));
             x.onload = function () {
+                if (box.value != q) return;
                 l.innerHTML = ''; l.box = box; l.after = after;
                 x.responseText.split('\n').forEach(function (r) { if (r) { var p = r.split('|'); l.add(new Option(p[1], p[0])); } });
                 box.parentNode.appendChild(l); l.style.display = l.length ? '' : 'none';
