@@ -12,7 +12,7 @@ group by 1,2 having sum(case when t.comexchangetrades_buysell='B' then t.comexch
 create function sp_rate(int, date) returns numeric language sql stable as $$select r.comclosingrates_rate from trans_comclosingrates r where r.comclosingrates_productseriesid=$1 and r.comclosingrates_date::date=$2 order by r.comclosingrates_id desc limit 1$$;
 create function sp_optpos(int, varchar, date, text, text, text, text) returns table(cid varchar, pid int, q numeric, ser varchar, k numeric, rate numeric) language sql stable as $$
 select p.cid, p.pid, p.q, m.commodity_tickerseries, m.commodity_strikeprice, sp_rate(p.pid,$3) from sp_openpos($1,$2,$3,true) p join master_commodity m on m.commodity_productseriesid=p.pid
-where (upper(coalesce($4,'ALL'))='ALL' or m.commodity_productid::text=any(sp_idlist($4))) and (upper(coalesce($6,'ALL'))='ALL' or p.pid::text=any(sp_idlist($6)))
+where (upper(coalesce($4,'ALL'))='ALL' or m.commodity_productid::text=any(sp_idlist($4))) and (upper(coalesce($6,'ALL'))='ALL' or to_char(m.commodity_expirydate,'DD Mon YYYY')=any(sp_idlist($6)))
  and (upper(coalesce($7,'ALL'))='ALL' or p.pid::text=any(sp_idlist($7))) and (upper(coalesce($5,'BOTH')) not in ('CALL','PUT') or upper(left(m.commodity_tickerseries,1))=left(upper($5),1))$$;
 
 create function DpStockUsageFetch(Dp text) returns table("DpSlipsIssued_ID" int, "DpSlipsIssued_DPID" varchar, "DpSlipsIssued_BenID" varchar, "benName" text, "DpSlipsIssued_SlipType" int, "strDpSlipsIssued_SlipType" text,

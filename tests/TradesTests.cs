@@ -23,7 +23,7 @@ public class TradesTests
     }
 
     static int Commodity(string sym, string expiry, string ident = "FUTCOM", string series = null, int strike = 0) =>
-        (int)Site.Scalar($"insert into Master_Commodity (Commodity_TickerSymbol, Commodity_ExpiryDate, Commodity_Identifier, Commodity_Tickerseries, Commodity_StrikePrice, Commodity_ProductID) values ('{sym}', '{expiry}', '{ident}', '{series}', {strike}, 1) returning Commodity_ProductSeriesID");
+        (int)Site.Scalar($"insert into Master_Commodity (Commodity_TickerSymbol, Commodity_ExpiryDate, Commodity_Identifier, Commodity_Tickerseries, Commodity_StrikePrice, Commodity_ProductID, Commodity_ExchangeSegmentID) values ('{sym}', '{expiry}', '{ident}', '{series}', {strike}, 1, 7) returning Commodity_ProductSeriesID");
 
     static int Trade(string cmp, string client, int pid, string bs, int lots, string date = Day, string processed = null) =>
         (int)Site.Scalar($"insert into Trans_ComExchangeTrades (ComExchangeTrades_CompanyID, ComExchangeTrades_Segment, ComExchangeTrades_SettlementNumber, ComExchangeTrades_SettlementType, ComExchangeTrades_TradeDate, ComExchangeTrades_CustomerID, ComExchangeTrades_ProductSeriesID, ComExchangeTrades_BuySell, ComExchangeTrades_Lots, ComExchangeTrades_MarketRate, ComExchangeTrades_TransactionType, ComExchangeTrades_CustTransactionID) values ('{cmp}', 1, '2026001', 'F', '{date}', '{client}', {pid}, '{bs}', {lots}, 100, 'ENTRD', {(processed == null ? "null" : $"'{processed}'")}) returning ComExchangeTrades_ID");
@@ -124,12 +124,18 @@ public class TradesTests
     public async Task ExpiryOptionsShowRefuseExcessExerciseAndInsert()
     {
         var (site, cmp) = await SignIn();
-        string buyer = Client("Anil"), seller = Client("Bina");
-        int opt = Commodity(Site.Unique("OPT"), Day, "OPTFUT", "CE", 100);
+        string buyer = Client("Anil"), seller = Client("Bina"), sym = Site.Unique("OPT");
+        int opt = Commodity(sym, Day, "OPTFUT", "CE", 100), other = Commodity(Site.Unique("OPT"), Day, "OPTFUT", "PE", 150);
         Trade(cmp, buyer, opt, "B", 4, "2026-03-20");
         Trade(cmp, seller, opt, "S", 3, "2026-03-20");
+        Trade(cmp, seller, other, "B", 2, "2026-03-20");
         Rate(opt, Day, 120);
-        string html = await site.PostBack(await site.Get(Etg), new() { ["dtFor"] = DayBox, ["ddlInstruType"] = "1", ["ddlgeneratetype"] = "2", ["btnShow"] = "Show" });
+        Rate(other, Day, 120);
+        string html = await site.Get(Etg);
+        Assert.Matches("<span id=\"spnLoaded\" style=\"display:none\">\\s*<input[^>]*btngeneratetrade", html);
+        Assert.Equal($"{opt}|{sym} 27 Mar 2026 CE 100\n", await site.Get("/management/SearchAjax.aspx?search=OptScrip&q=" + sym));
+        html = await site.PostBack(html, new() { ["dtFor"] = DayBox, ["ddlInstruType"] = "1", ["ddlgeneratetype"] = "2", ["s"] = "rdbScripSel", ["txtScrip_hidden"] = opt.ToString(), ["btnShow"] = "Show" });
+        Assert.Equal(2, Regex.Matches(html, "name=\"grdtrade\\$ctl\\d+\\$txtEXCQTY\"").Count);
         Assert.Contains("display(3)", html);
         Assert.Matches("name=\"grdtrade\\$ctl02\\$txtASNQTY\"[^>]*disabled", html);
         Assert.Matches("name=\"grdtrade\\$ctl03\\$txtEXCQTY\"[^>]*disabled", html);

@@ -10,10 +10,11 @@ public partial class management_SearchAjax : System.Web.UI.Page
     {
         string q = "'%" + (Request.QueryString["q"] ?? "").Replace("'", "''") + "%'";
         string table, columns, where;
+        string seg = Convert.ToString(Session["ExchangeSegmentID"]);
+        string options = " Commodity_Identifier like 'OPT%' and Commodity_ExchangeSegmentID=" + (seg == "" ? "0" : seg.Replace("'", ""));
         switch (Request.QueryString["search"])
         {
             case "ProductHrchy":
-                string seg = Convert.ToString(Session["ExchangeSegmentID"]);
                 if (seg == "1" || seg == "2" || seg == "4")
                 {
                     table = "Master_Equity";
@@ -40,6 +41,21 @@ public partial class management_SearchAjax : System.Web.UI.Page
                     columns = "cnt_internalid,rtrim(ltrim(coalesce(cnt_firstName,'')+' '+coalesce(cnt_middleName,'')+' '+coalesce(cnt_lastName,'')))+'['+coalesce(rtrim(cnt_ucc),'')+']' as Name";
                     where = "coalesce(cnt_firstName,'')+' '+coalesce(cnt_lastName,'')+' '+coalesce(cnt_ucc,'') like " + q;
                 }
+                break;
+            case "OptUnderlying":
+                table = "Master_Products";
+                columns = "Products_ID,Products_Name";
+                where = "Products_Name like " + q + " and Products_ID in (select Commodity_ProductID from Master_Commodity where" + options + ")";
+                break;
+            case "OptExpiry":
+                table = "Master_Commodity";
+                columns = "distinct convert(varchar,Commodity_ExpiryDate,106) as id,convert(varchar,Commodity_ExpiryDate,106) as Name";
+                where = "convert(varchar,Commodity_ExpiryDate,106) like " + q + " and" + options;
+                break;
+            case "OptScrip":
+                table = "Master_Commodity";
+                columns = "Commodity_ProductSeriesID,rtrim(Commodity_TickerSymbol)+' '+convert(varchar,Commodity_ExpiryDate,106)+' '+coalesce(rtrim(Commodity_Tickerseries),'')+' '+convert(varchar,Commodity_StrikePrice) as Name";
+                where = "Commodity_TickerSymbol like " + q + " and" + options;
                 break;
             case "Company":
                 table = "tbl_master_company";
