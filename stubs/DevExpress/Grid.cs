@@ -269,11 +269,7 @@ namespace DevExpress.Web.ASPxGridView
             for (int j = 0; j < cols.Count; j++)
             {
                 if (!(cols[j] is GridViewDataColumn c) || c.HeaderTemplate == null) continue;
-                var t = new GridViewHeaderTemplateContainer { ID = "h" + j, EnableViewState = false };
-                c.HeaderTemplate.InstantiateIn(t);
-                Controls.Add(t);
-                t.DataBind();
-                templates[t.ID] = t;
+                Instantiate(c.HeaderTemplate, new GridViewHeaderTemplateContainer { ID = "h" + j, EnableViewState = false });
             }
             for (int i = 0; i < rows.Count; i++)
             {
@@ -285,13 +281,18 @@ namespace DevExpress.Web.ASPxGridView
                     if (!(cols[j] is GridViewDataColumn c) || c.DataItemTemplate == null) continue;
                     var t = new GridViewDataItemTemplateContainer { ID = "t" + i + "_" + j, DataItem = rows[i], VisibleIndex = i, EnableViewState = false };
                     if (KeyFieldName != "") t.KeyValue = rows[i][KeyFieldName];
-                    c.DataItemTemplate.InstantiateIn(t);
-                    Controls.Add(t);
-                    t.DataBind();
-                    templates[t.ID] = t;
+                    Instantiate(c.DataItemTemplate, t);
                 }
             }
             CustomJSProperties?.Invoke(this, new ASPxGridViewClientJSPropertiesEventArgs(JSProperties));
+        }
+
+        void Instantiate(ITemplate template, Control container)
+        {
+            template.InstantiateIn(container);
+            Controls.Add(container);
+            container.DataBind();
+            templates[container.ID] = container;
         }
 
         protected override void Render(HtmlTextWriter w)
