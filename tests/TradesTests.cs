@@ -142,6 +142,10 @@ public class TradesTests
         Assert.Contains("<b>Total :</b>", html);
         string refused = await site.PostBack(html, new() { ["grdtrade$ctl02$txtEXCQTY"] = "9" }, "grdtrade$ctl02$txtEXCQTY");
         Assert.Contains("EXC Quantity Can Not Be Greater Than Open Buy Qty!!", refused);
+        string none = await site.PostBack(html, new() { ["dtFor"] = "28-03-2026", ["btnShow"] = "Show" });
+        Assert.Contains("NORECORD(4)", none);
+        html = await site.PostBack(none, new() { ["dtFor"] = DayBox, ["btnShow"] = "Show" });
+        Assert.Equal(2, Regex.Matches(html, "name=\"grdtrade\\$ctl\\d+\\$txtEXCQTY\"").Count);
         Assert.Contains("display(2)", await site.PostBack(html, new() { ["btntradeinsert1"] = "Insert Trades" }));
         Assert.Equal(2L, Site.Scalar($"select count(*) from Trans_ComExchangeTrades where ComExchangeTrades_CompanyID='{cmp}' and ComExchangeTrades_TransactionType in ('EXC','ASN')"));
     }

@@ -210,6 +210,8 @@ public partial class management_expirytradegenerationCOMM : System.Web.UI.Page, 
             da2.Fill(ds);
             da2.Dispose();
             this.ViewState["dataset"] = ds;
+            grdtrade.DataSource = null;
+            grdtrade.DataBind();
             if (ds.Tables[0].Rows.Count == 0)
             {
                 ScriptManager.RegisterStartupScript(this, this.GetType(), "NORECORD3", "NORECORD(1);", true);
