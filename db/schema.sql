@@ -2,7 +2,7 @@
 create table tbl_master_user (
   user_id serial primary key,
   user_loginId varchar(50) unique not null,
-  user_password varchar(50) not null,
+  user_password varchar(100) not null,
   user_name varchar(100),
   user_lastCompany varchar(20),
   user_lastSegment varchar(10),

@@ -92,10 +92,13 @@ public class Site
 
     public static string Unique(string prefix) => prefix + Environment.ProcessId % 1000 + "_" + Interlocked.Increment(ref counter);
 
+    // "pass", as Login.aspx reads user_password: iterations:salt:PBKDF2-SHA256 hash, base64
+    const string PassHash = "10000:Rfme/YQfSVQFSj8KQU+d+g==:Ylh5HoRHFnlqHQKmOCNBEbqxeh1doGhm6j5aD/g57dE=";
+
     public static string NewUser(string company, string segId, string exchangeSegmentId, string lastSegment = "1", string settNo = "2026001F", string finYear = "2026-2027", string branches = "1")
     {
         string login = Unique("u");
-        Exec($"insert into tbl_master_user (user_loginId,user_password,user_name,user_lastCompany,user_lastSegment,user_segId,user_exchangeSegmentId,user_lastSettNo,user_lastFinYear,user_branchHierarchy) values ('{login}','pass','{login}','{company}','{lastSegment}','{segId}','{exchangeSegmentId}','{settNo}','{finYear}','{branches}')");
+        Exec($"insert into tbl_master_user (user_loginId,user_password,user_name,user_lastCompany,user_lastSegment,user_segId,user_exchangeSegmentId,user_lastSettNo,user_lastFinYear,user_branchHierarchy) values ('{login}','{PassHash}','{login}','{company}','{lastSegment}','{segId}','{exchangeSegmentId}','{settNo}','{finYear}','{branches}')");
         return login;
     }
 }
