@@ -1,3 +1,4 @@
+using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -57,10 +58,10 @@ public class ChargesTests
     }
 
     static string Group(int type, string code) =>
-        Id($"insert into Master_ChargeGroup (ChargeGroup_Type, ChargeGroup_Name, ChargeGroup_Code) values ({type},'{code}name','{code}') returning ChargeGroup_ID");
+        Id($"insert into Master_ChargeGroup (ChargeGroup_Type, ChargeGroup_Name, ChargeGroup_Code) values ({type},'{code.Replace("'", "''")}name','{code.Replace("'", "''")}') returning ChargeGroup_ID");
 
     static Task<string> Delete(Site site, string html, string code) =>
-        site.PostBack(html, target: "ChargeGroupGrid", argument: Regex.Match(Row(html, code + "name"), @"DXDELETE\|\d+").Value);
+        site.PostBack(html, target: "ChargeGroupGrid", argument: Regex.Match(Row(html, WebUtility.HtmlEncode(code + "name")), @"DXDELETE\|\d+").Value);
 
     [Fact]
     public async Task ChargeGroupsListedPerRequestTypeAndFreeOneDeleted()
@@ -100,15 +101,15 @@ public class ChargesTests
 
     [Theory]
     [InlineData("BR", 1, "insert into Config_BrokerageMain (BrokerageMain_CustomerID) values ('{0}')")]
-    [InlineData("CH", 2, "insert into Config_ServTax (ServTax_ChargeGroupID) values ('{0}'); insert into Config_TranCharge (TranCharge_ChargeGroupID) values ('{0}x')")]
+    [InlineData("CH", 2, "insert into Config_ServTax (ServTax_ChargeGroupID) values ('{0}')")]
     public async Task ChargeGroupInUseIsKept(string request, int type, string use)
     {
-        string code = Site.Unique("U"), id = Group(type, code);
-        Site.Exec(string.Format(use, code));
+        string code = Site.Unique("U") + "'", id = Group(type, code);
+        Site.Exec(string.Format(use, code.Replace("'", "''")));
         var site = await Site.SignIn(Site.NewUser("C1", "1", "1"));
         string html = await Delete(site, await site.Get(MCG + "?requesttype=" + request), code);
         Assert.Contains("Cannot Delete. This ProfileTrade Code Is In Use", html);
-        Assert.Contains(code + "name", html);
+        Assert.Contains(WebUtility.HtmlEncode(code + "name"), html);
         Assert.Equal(1L, Site.Scalar($"select count(*) from Master_ChargeGroup where ChargeGroup_ID={id}"));
     }
 

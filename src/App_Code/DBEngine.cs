@@ -13,7 +13,7 @@ public class DBEngine
         strConnection = connectionString;
     }
 
-    private DataTable Select(string table, string columns, string where, string orderBy)
+    private DataTable Select(string table, string columns, string where, string orderBy, params SqlParameter[] parameters)
     {
         string sql = "select " + columns + " from " + table;
         if (where != null)
@@ -27,16 +27,29 @@ public class DBEngine
         DataTable dt = new DataTable();
         using (SqlConnection con = DataConnection.Open(strConnection))
         {
-            new SqlDataAdapter(sql, con).Fill(dt);
+            SqlDataAdapter adapter = new SqlDataAdapter(sql, con);
+            AddParameters(adapter.SelectCommand, parameters);
+            adapter.Fill(dt);
         }
         return dt;
     }
 
-    private int Execute(string sql)
+    private int Execute(string sql, params SqlParameter[] parameters)
     {
         using (SqlConnection con = DataConnection.Open(strConnection))
         {
-            return new SqlCommand(sql, con).ExecuteNonQuery();
+            SqlCommand cmd = new SqlCommand(sql, con);
+            AddParameters(cmd, parameters);
+            return cmd.ExecuteNonQuery();
+        }
+    }
+
+    // each call gets copies, so one parameter array can serve several statements
+    private static void AddParameters(SqlCommand cmd, SqlParameter[] parameters)
+    {
+        foreach (SqlParameter p in parameters)
+        {
+            cmd.Parameters.Add((SqlParameter)((ICloneable)p).Clone());
         }
     }
 
@@ -50,14 +63,28 @@ public class DBEngine
         return Select(table, columns, where, orderBy);
     }
 
+    public DataTable GetDataTable(string table, string columns, string where, string orderBy, SqlParameter[] parameters)
+    {
+        return Select(table, columns, where, orderBy, parameters);
+    }
+
     public string[,] GetFieldValue(string table, string columns, string where, int n)
     {
-        return GetFieldValue(table, columns, where, n, null);
+        return FirstRow(Select(table, columns, where, null));
     }
 
     public string[,] GetFieldValue(string table, string columns, string where, int n, string orderBy)
     {
-        DataTable dt = Select(table, columns, where, orderBy);
+        return FirstRow(Select(table, columns, where, orderBy));
+    }
+
+    public string[,] GetFieldValue(string table, string columns, string where, int n, SqlParameter[] parameters)
+    {
+        return FirstRow(Select(table, columns, where, null, parameters));
+    }
+
+    private static string[,] FirstRow(DataTable dt)
+    {
         string[,] values = new string[1, dt.Columns.Count];
         if (dt.Rows.Count == 0)
         {
@@ -73,7 +100,7 @@ public class DBEngine
 
     public string[] GetFieldValue1(string table, string columns, string where, int n)
     {
-        string[,] values = GetFieldValue(table, columns, where, n, null);
+        string[,] values = GetFieldValue(table, columns, where, n);
         string[] row = new string[values.GetLength(1)];
         for (int i = 0; i < row.Length; i++)
         {
@@ -95,6 +122,11 @@ public class DBEngine
     public int DeleteValue(string table, string where)
     {
         return Execute("delete from " + table + " where " + where);
+    }
+
+    public int DeleteValue(string table, string where, SqlParameter[] parameters)
+    {
+        return Execute("delete from " + table + " where " + where, parameters);
     }
 
     public DateTime GetDate()

@@ -7,6 +7,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
+using System.Data.SqlClient;
 public partial class management_MasterChargeGroup : System.Web.UI.Page
 {
     #region Variables
@@ -36,7 +37,7 @@ public partial class management_MasterChargeGroup : System.Web.UI.Page
         }
         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "heightL", "<script>height();</script>");
 
-        string gettype = Request.QueryString["requesttype"].ToString();
+        string gettype = Convert.ToString(Request.QueryString["requesttype"]);
 
         if (gettype == "BR")
         {
@@ -106,50 +107,56 @@ public partial class management_MasterChargeGroup : System.Web.UI.Page
         if (e.Keys["ChargeGroup_ID"] != null && e.Keys["ChargeGroup_ID"].ToString().Trim() != "")
         {
             string getid = e.Keys["ChargeGroup_ID"].ToString();
-            string[,] CheckGropDetails = oDBEngine.GetFieldValue("Master_ChargeGroup", "ChargeGroup_Type,ChargeGroup_Code", "ChargeGroup_ID=" + getid, 2);
+            SqlParameter[] ID = { new SqlParameter("@ID", getid) };
+            string[,] CheckGropDetails = oDBEngine.GetFieldValue("Master_ChargeGroup", "ChargeGroup_Type,ChargeGroup_Code", "ChargeGroup_ID=@ID", 2, ID);
+            SqlParameter[] Code = { new SqlParameter("@Code", Convert.ToString(CheckGropDetails[0, 1])) };
             if (CheckGropDetails[0, 0] == "1")
             {
-                m2 = oDBEngine.GetFieldValue("Config_BrokerageMain", "BrokerageMain_ID", "BrokerageMain_CustomerID='" + CheckGropDetails[0, 1] + "'", 1);
+                m2 = oDBEngine.GetFieldValue("Config_BrokerageMain", "BrokerageMain_ID", "BrokerageMain_CustomerID=@Code", 1, Code);
                 if (m2[0, 0] == "n")
                 {
-                    m2 = oDBEngine.GetFieldValue("trans_chargegroupmembers", "Chargegroupmembers_ID", "Chargegroupmembers_GroupCode='" + CheckGropDetails[0, 1] + "'", 1);
+                    m2 = oDBEngine.GetFieldValue("trans_chargegroupmembers", "Chargegroupmembers_ID", "Chargegroupmembers_GroupCode=@Code", 1, Code);
                 }
             }
             else if (CheckGropDetails[0, 0] == "2")
             {
-                m2 = oDBEngine.GetFieldValue("Config_ServTax as st,Config_TranCharge as tc", "st.ServTax_ID,tc.TranCharge_ID", "st.ServTax_ChargeGroupID='" + CheckGropDetails[0, 1] + "' or tc.TranCharge_ChargeGroupID='" + CheckGropDetails[0, 1] + "'", 2);
+                m2 = oDBEngine.GetFieldValue("Config_ServTax", "ServTax_ID", "ServTax_ChargeGroupID=@Code", 1, Code);
                 if (m2[0, 0] == "n")
                 {
-                    m2 = oDBEngine.GetFieldValue("config_sttrates", "sttrates_Id", "sttrates_chargegroupId='" + CheckGropDetails[0, 1] + "'", 1);
+                    m2 = oDBEngine.GetFieldValue("Config_TranCharge", "TranCharge_ID", "TranCharge_ChargeGroupID=@Code", 1, Code);
                 }
                 if (m2[0, 0] == "n")
                 {
-                    m2 = oDBEngine.GetFieldValue("config_stampduty", "stampduty_ID", "stampduty_Chargegroupid='" + CheckGropDetails[0, 1] + "'", 1);
+                    m2 = oDBEngine.GetFieldValue("config_sttrates", "sttrates_Id", "sttrates_chargegroupId=@Code", 1, Code);
                 }
                 if (m2[0, 0] == "n")
                 {
-                    m2 = oDBEngine.GetFieldValue("config_dematcharges", "dematcharges_ID", "dematcharges_ChargegroupId='" + CheckGropDetails[0, 1] + "'", 1);
+                    m2 = oDBEngine.GetFieldValue("config_stampduty", "stampduty_ID", "stampduty_Chargegroupid=@Code", 1, Code);
                 }
                 if (m2[0, 0] == "n")
                 {
-                    m2 = oDBEngine.GetFieldValue("config_sebifee", "sebifee_ID", "sebifee_ChargegroupId='" + CheckGropDetails[0, 1] + "'", 1);
+                    m2 = oDBEngine.GetFieldValue("config_dematcharges", "dematcharges_ID", "dematcharges_ChargegroupId=@Code", 1, Code);
                 }
                 if (m2[0, 0] == "n")
                 {
-                    m2 = oDBEngine.GetFieldValue("config_otherchargerates", "othercharge_ID", "othercharge_ChargegroupId='" + CheckGropDetails[0, 1] + "'", 1);
+                    m2 = oDBEngine.GetFieldValue("config_sebifee", "sebifee_ID", "sebifee_ChargegroupId=@Code", 1, Code);
                 }
                 if (m2[0, 0] == "n")
                 {
-                    m2 = oDBEngine.GetFieldValue("config_clearingcharge", "clearingcharge_ID", "clearingcharge_ChargegroupId='" + CheckGropDetails[0, 1] + "'", 1);
+                    m2 = oDBEngine.GetFieldValue("config_otherchargerates", "othercharge_ID", "othercharge_ChargegroupId=@Code", 1, Code);
+                }
+                if (m2[0, 0] == "n")
+                {
+                    m2 = oDBEngine.GetFieldValue("config_clearingcharge", "clearingcharge_ID", "clearingcharge_ChargegroupId=@Code", 1, Code);
                 }
             }
             else
             {
-                m2 = oDBEngine.GetFieldValue("Config_DPChargeMain", "DPChargeMain_ID", "DPChargeMain_BenAcGrpID='" + CheckGropDetails[0, 1] + "'", 1);
+                m2 = oDBEngine.GetFieldValue("Config_DPChargeMain", "DPChargeMain_ID", "DPChargeMain_BenAcGrpID=@Code", 1, Code);
             }
             if (m2[0, 0] == "n")
             {
-                int count = oDBEngine.DeleteValue("Master_ChargeGroup", " ChargeGroup_ID='" + getid + "' ");
+                int count = oDBEngine.DeleteValue("Master_ChargeGroup", " ChargeGroup_ID=@ID ", ID);
                 if (count > 0)
                 {
                     ChargeGroupGrid.JSProperties["cpDelmsg"] = "Succesfully Deleted";
