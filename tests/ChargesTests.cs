@@ -42,6 +42,7 @@ public class ChargesTests
         Assert.DoesNotContain("DXDELETE|", closed);
         html = await site.PostBack(html, target: "ServiceTaxGrid", argument: "r");
         Assert.Contains(seg + ".75", html);
+        Assert.Contains("<script>SignOff();</script>", await new Site { Url = TI }.PostBack(html));
     }
 
     [Fact]
@@ -148,5 +149,6 @@ public class ChargesTests
         Assert.DoesNotContain("Calender Year", Grid(html));
         Assert.Contains(addNew, await site.PostBack(html, new() { ["hdRefresh"] = "" }, "gridContract", "r"));
         Assert.Equal(0L, Site.Scalar($"select count(*) from config_cntrgenpattern where CntrGenPattern_ID={id}"));
+        Assert.Contains("<script>SignOff();</script>", await new Site { Url = CGP }.PostBack(html));
     }
 }

@@ -150,8 +150,10 @@ namespace DevExpress.Web.ASPxGridView
 
         public override void DataBind()
         {
-            if (DataSourceID != "" && DataSource == null)
-                ((IDataSource)Dx.Find(this, DataSourceID)).GetView("").Select(DataSourceSelectArguments.Empty, d => SetData(d));
+            var source = DataSourceID != "" && DataSource == null ? (IDataSource)Dx.Find(this, DataSourceID) : null;
+            // as .NET's SqlDataSource, one with no SelectCommand yet selects nothing (Mono's throws)
+            if (source != null && !(source is SqlDataSource sql && sql.SelectCommand == ""))
+                source.GetView("").Select(DataSourceSelectArguments.Empty, d => SetData(d));
             else SetData(DataSource);
         }
 

@@ -25,6 +25,7 @@ public partial class management_TradeIncentive : System.Web.UI.Page
         if (System.Web.HttpContext.Current.Session["userid"] == null)
         {
             this.Page.ClientScript.RegisterStartupScript(this.GetType(), "SighOff", "<script>SignOff();</script>");
+            return;
         }
         DBEngine oDBEngine = new DBEngine(ConfigurationSettings.AppSettings["DBConnectionDefault"]);
         string segmentid = "0";

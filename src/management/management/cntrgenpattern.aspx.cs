@@ -32,6 +32,7 @@ public partial class management_cntrgenpattern : System.Web.UI.Page
         if (System.Web.HttpContext.Current.Session["userid"] == null)
         {
             this.Page.ClientScript.RegisterStartupScript(this.GetType(), "SighOff", "<script>SignOff();</script>");
+            return;
         }
         if (!IsPostBack)
         {

@@ -38,7 +38,7 @@ public partial class management_tradeentrycomm : System.Web.UI.Page
         if (HttpContext.Current.Session["userid"] == null)
         {
             Page.ClientScript.RegisterStartupScript(this.GetType(), "SighOff", "<script>SignOff();</script>");
-
+            return;
         }
         Page.ClientScript.RegisterStartupScript(this.GetType(), "pageload", "<script>Page_Load();</script>");
 
