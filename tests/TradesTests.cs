@@ -142,6 +142,9 @@ public class TradesTests
         Assert.Contains("<b>Total :</b>", html);
         string refused = await site.PostBack(html, new() { ["grdtrade$ctl02$txtEXCQTY"] = "9" }, "grdtrade$ctl02$txtEXCQTY");
         Assert.Contains("EXC Quantity Can Not Be Greater Than Open Buy Qty!!", refused);
+        Assert.Contains("EXC Quantity Must Be A Number!!", await site.PostBack(html, new() { ["grdtrade$ctl02$txtEXCQTY"] = "abc" }, "grdtrade$ctl02$txtEXCQTY"));
+        Assert.Contains("display(3)", await site.PostBack(html, new() { ["grdtrade$ctl02$txtEXCQTY"] = "" }, "grdtrade$ctl02$txtEXCQTY"));
+        Assert.Contains("display(3)", await site.PostBack(html, new() { ["grdtrade$ctl03$txtASNQTY"] = "" }, "grdtrade$ctl03$txtASNQTY"));
         string none = await site.PostBack(html, new() { ["dtFor"] = "28-03-2026", ["btnShow"] = "Show" });
         Assert.Contains("NORECORD(4)", none);
         html = await site.PostBack(none, new() { ["dtFor"] = DayBox, ["btnShow"] = "Show" });

@@ -358,6 +358,10 @@ public partial class management_expirytradegenerationCOMM : System.Web.UI.Page, 
 
 
         ds = (DataSet)this.ViewState["dataset"];
+        if (ds.Tables[0].Rows.Count == 0)
+        {
+            return;
+        }
         if (ds.Tables[0].Rows[0]["status"].ToString() == "1")
         {
             ScriptManager.RegisterStartupScript(this, this.GetType(), "NORECORD3", "NORECORD(2);", true);
@@ -524,6 +528,10 @@ public partial class management_expirytradegenerationCOMM : System.Web.UI.Page, 
 
 
         ds = (DataSet)this.ViewState["dataset"];
+        if (ds.Tables[0].Rows.Count == 0)
+        {
+            return;
+        }
         if (ds.Tables[0].Rows[0]["status"].ToString() == "1")
         {
             ScriptManager.RegisterStartupScript(this, this.GetType(), "NORECORD3", "NORECORD(2);", true);
@@ -554,18 +562,28 @@ public partial class management_expirytradegenerationCOMM : System.Web.UI.Page, 
         Label BUYQTY = (Label)grdtrade.Rows[RowIndex - 2].FindControl("lblBUYQTY");
         TextBox ASNQTY = (TextBox)grdtrade.Rows[RowIndex - 2].FindControl("txtASNQTY");
 
-        if (Convert.ToDecimal(mySenderValue) > Convert.ToDecimal(BUYQTY.Text))
+        decimal EXCQTYValue;
+        if (!decimal.TryParse(mySenderValue.Trim() == "" ? "0" : mySenderValue, out EXCQTYValue))
+        {
+            ScriptManager.RegisterStartupScript(this, this.GetType(), "tabindexset", "tabindexset('" + strmy + "','EXC Quantity Must Be A Number!!');", true);
+            footer();
+            return;
+        }
+        if (EXCQTYValue > Convert.ToDecimal(BUYQTY.Text))
         {
             ScriptManager.RegisterStartupScript(this, this.GetType(), "tabindexset", "tabindexset('" + strmy + "','EXC Quantity Can Not Be Greater Than Open Buy Qty!!');", true);
             footer();
         }
 
-        if (Convert.ToDecimal(mySenderValue) <= Convert.ToDecimal(BUYQTY.Text))
+        if (EXCQTYValue <= Convert.ToDecimal(BUYQTY.Text))
         {
             ScriptManager.RegisterStartupScript(this, GetType(), "display3", "display(3);", true);
             footer_display();
         }
-        ASNQTY.Text = oconverter.getFormattedvalueWithounDecimalPlaceOriginalSign(Convert.ToDecimal(Convert.ToString(ASNQTY.Text.ToString().Trim())));
+        if (ASNQTY.Text.ToString().Trim() != "")
+        {
+            ASNQTY.Text = oconverter.getFormattedvalueWithounDecimalPlaceOriginalSign(Convert.ToDecimal(Convert.ToString(ASNQTY.Text.ToString().Trim())));
+        }
 
     }
 
@@ -587,13 +605,20 @@ public partial class management_expirytradegenerationCOMM : System.Web.UI.Page, 
 
         Label SELLQTY = (Label)grdtrade.Rows[RowIndex - 2].FindControl("lblSELLQTY");
 
-        if (Convert.ToDecimal(mySenderValue) > Convert.ToDecimal(SELLQTY.Text))
+        decimal ASNQTYValue;
+        if (!decimal.TryParse(mySenderValue.Trim() == "" ? "0" : mySenderValue, out ASNQTYValue))
+        {
+            ScriptManager.RegisterStartupScript(this, this.GetType(), "tabindexset", "tabindexset('" + strmy + "','ASN Quantity Must Be A Number!!');", true);
+            footer();
+            return;
+        }
+        if (ASNQTYValue > Convert.ToDecimal(SELLQTY.Text))
         {
             ScriptManager.RegisterStartupScript(this, this.GetType(), "tabindexset", "tabindexset('" + strmy + "','ASN Quantity Can Not Be Greater Than Open Sell Qty!!');", true);
             footer();
         }
 
-        if (Convert.ToDecimal(mySenderValue) <= Convert.ToDecimal(SELLQTY.Text))
+        if (ASNQTYValue <= Convert.ToDecimal(SELLQTY.Text))
         {
             ScriptManager.RegisterStartupScript(this, GetType(), "display3", "display(3);", true);
             footer_display();
