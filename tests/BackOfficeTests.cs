@@ -51,6 +51,16 @@ public class BackOfficeTests
         html = await site.PostBack(html, target: "gridStcokIssue", argument: "DXFILTER|DpSlipsIssued_BenID|" + ben1);
         Assert.Contains(ben1, html);
         Assert.DoesNotContain(ben2, html);
+        Site.Exec($"update Trans_DpSlipsIssued set DpSlipsIssued_SlipType=4 where DpSlipsIssued_BenID='{ben2}'");
+        foreach (var (field, text) in new[] { ("strDpSlipsIssued_SlipType", "[CM-Payin]"), ("DpSlipsUsage_IssueDate", "31 Dec 2099") })
+        {
+            html = await site.PostBack(html, target: "gridStcokIssue", argument: $"DXFILTER|{field}|{text}");
+            Assert.Contains($"<td>{ben2}</td>", html);
+            Assert.DoesNotContain($"<td>{ben1}</td>", html);
+        }
+        html = await site.PostBack(html, target: "gridStcokIssue", argument: "DXFILTER|DpSlipsUsage_IssueDate|31 Dex");
+        Assert.Contains("dxgvFilterRow", html);
+        Assert.DoesNotContain($"<td>{ben2}</td>", html);
         html = await site.Get(DP + "CDSL");
         string index = Regex.Match(Row(html, ben2), @"DXDELETE\|(\d+)").Groups[1].Value;
         html = await site.PostBack(html, target: "gridStcokIssue", argument: "DXDELETE|" + index);

@@ -176,11 +176,12 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
         {
             DataTable DtFilter = new DataTable();
             string segment = hdnSeg.Value.Replace("'", "''");
+            SqlParameter[] Filter = { new SqlParameter("@Filter", "%" + e.Value + "%") };
             if (e.Column.EditFormCaption.ToString() == "Account")
             {
                 if (e.Criteria != null)
                 {
-                    strFilterExpr = e.Criteria.ToString();
+                    strFilterExpr = "[" + e.Column.FieldName + "] like @Filter";
 
 
 
@@ -191,7 +192,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
                                            when DpSlipsIssued_SlipType=5 then 'Delivery Out [CM Payout]' when   DpSlipsIssued_SlipType=6 then 'Pool-To-Pool Transfers' 
                                            when   DpSlipsIssued_SlipType=7 then 'On Market' when   DpSlipsIssued_SlipType=8 then 'Off Market' when   DpSlipsIssued_SlipType=9 then 'Inter-Depository' when   DpSlipsIssued_SlipType=10 then 'Pledge & Hypothecation' 
                                             when   DpSlipsIssued_SlipType=11 then 'SLB Instructions' when   DpSlipsIssued_SlipType=12 then 'Demat Request Forms' when   DpSlipsIssued_SlipType=13 
-                                            then 'Remat Request Forms' when DpSlipsIssued_SlipType=100 then 'Delivery Instruction [On/Off Mkt]' end as strDpSlipsIssued_SlipType, DpSlipsIssued_SlipFrom,DpSlipsIssued_SlipTo,case when DpSlipsIssued_ForPOA='Y' then 'Yes' else 'No' end as DpSlipsIssued_ForPOA,Convert(varchar(20),DpSlipsUsage_IssueDate,106) as DpSlipsUsage_IssueDate,DpSlipsIssued_TotalBooks ", @"DpSlipsIssued_DPID in (Select exch_tmcode from tbl_master_companyExchange where exch_membershiptype='" + segment + "') AND " + strFilterExpr + "", "strDpSlipsIssued_SlipType,Convert(datetime,DpSlipsUsage_IssueDate,106) DESC");
+                                            then 'Remat Request Forms' when DpSlipsIssued_SlipType=100 then 'Delivery Instruction [On/Off Mkt]' end as strDpSlipsIssued_SlipType, DpSlipsIssued_SlipFrom,DpSlipsIssued_SlipTo,case when DpSlipsIssued_ForPOA='Y' then 'Yes' else 'No' end as DpSlipsIssued_ForPOA,Convert(varchar(20),DpSlipsUsage_IssueDate,106) as DpSlipsUsage_IssueDate,DpSlipsIssued_TotalBooks ", @"DpSlipsIssued_DPID in (Select exch_tmcode from tbl_master_companyExchange where exch_membershiptype='" + segment + "') AND " + strFilterExpr + "", "strDpSlipsIssued_SlipType,Convert(datetime,DpSlipsUsage_IssueDate,106) DESC", Filter);
 
                   
 
@@ -219,7 +220,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
 
                 if (e.Criteria != null)
                 {
-                    strFilterExpr = e.Criteria.ToString();
+                    strFilterExpr = "[" + e.Column.FieldName + "] like @Filter";
                     SplitToGetOp = strFilterExpr.Split(']');
                     strFilterExpr = SplitToGetOp[1].ToString();
 
@@ -231,7 +232,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
                                            when DpSlipsIssued_SlipType=5 then 'Delivery Out [CM Payout]' when   DpSlipsIssued_SlipType=6 then 'Pool-To-Pool Transfers' 
                                            when   DpSlipsIssued_SlipType=7 then 'On Market' when   DpSlipsIssued_SlipType=8 then 'Off Market' when   DpSlipsIssued_SlipType=9 then 'Inter-Depository' when   DpSlipsIssued_SlipType=10 then 'Pledge & Hypothecation' 
                                             when   DpSlipsIssued_SlipType=11 then 'SLB Instructions' when   DpSlipsIssued_SlipType=12 then 'Demat Request Forms' when   DpSlipsIssued_SlipType=13 
-                                            then 'Remat Request Forms' when DpSlipsIssued_SlipType=100 then 'Delivery Instruction [On/Off Mkt]' end as strDpSlipsIssued_SlipType, DpSlipsIssued_SlipFrom,DpSlipsIssued_SlipTo,case when DpSlipsIssued_ForPOA='Y' then 'Yes' else 'No' end as DpSlipsIssued_ForPOA,Convert(varchar(20),DpSlipsUsage_IssueDate,106) as DpSlipsUsage_IssueDate,DpSlipsIssued_TotalBooks ", @"DpSlipsIssued_DPID in (Select exch_tmcode from tbl_master_companyExchange where exch_membershiptype='" + segment + "') AND (case when DpSlipsIssued_SlipType=1 then 'Combined Instruction Slips' when DpSlipsIssued_SlipType=2 then 'Combined Instruction Slips (CM)' when DpSlipsIssued_SlipType=3 then 'Inter-Settlement' when DpSlipsIssued_SlipType=4 then 'Delivery out [CM-Payin]' when DpSlipsIssued_SlipType=5 then 'Delivery Out [CM Payout]' when   DpSlipsIssued_SlipType=6 then 'Pool-To-Pool Transfers' when   DpSlipsIssued_SlipType=7 then 'On Market' when   DpSlipsIssued_SlipType=8 then 'Off Market' when   DpSlipsIssued_SlipType=9 then 'Inter-Depository' when   DpSlipsIssued_SlipType=10 then 'Pledge & Hypothecation'  when   DpSlipsIssued_SlipType=11 then 'SLB Instructions' when   DpSlipsIssued_SlipType=12 then 'Demat Request Forms' when   DpSlipsIssued_SlipType=13 then 'Remat Request Forms' when DpSlipsIssued_SlipType=100 then 'Delivery Instruction [On/Off Mkt]' end)" + strFilterExpr + "", "Convert(datetime,DpSlipsUsage_IssueDate,106) DESC");
+                                            then 'Remat Request Forms' when DpSlipsIssued_SlipType=100 then 'Delivery Instruction [On/Off Mkt]' end as strDpSlipsIssued_SlipType, DpSlipsIssued_SlipFrom,DpSlipsIssued_SlipTo,case when DpSlipsIssued_ForPOA='Y' then 'Yes' else 'No' end as DpSlipsIssued_ForPOA,Convert(varchar(20),DpSlipsUsage_IssueDate,106) as DpSlipsUsage_IssueDate,DpSlipsIssued_TotalBooks ", @"DpSlipsIssued_DPID in (Select exch_tmcode from tbl_master_companyExchange where exch_membershiptype='" + segment + "') AND (case when DpSlipsIssued_SlipType=1 then 'Combined Instruction Slips' when DpSlipsIssued_SlipType=2 then 'Combined Instruction Slips (CM)' when DpSlipsIssued_SlipType=3 then 'Inter-Settlement' when DpSlipsIssued_SlipType=4 then 'Delivery out [CM-Payin]' when DpSlipsIssued_SlipType=5 then 'Delivery Out [CM Payout]' when   DpSlipsIssued_SlipType=6 then 'Pool-To-Pool Transfers' when   DpSlipsIssued_SlipType=7 then 'On Market' when   DpSlipsIssued_SlipType=8 then 'Off Market' when   DpSlipsIssued_SlipType=9 then 'Inter-Depository' when   DpSlipsIssued_SlipType=10 then 'Pledge & Hypothecation'  when   DpSlipsIssued_SlipType=11 then 'SLB Instructions' when   DpSlipsIssued_SlipType=12 then 'Demat Request Forms' when   DpSlipsIssued_SlipType=13 then 'Remat Request Forms' when DpSlipsIssued_SlipType=100 then 'Delivery Instruction [On/Off Mkt]' end)" + strFilterExpr + "", "Convert(datetime,DpSlipsUsage_IssueDate,106) DESC", Filter);
                   
                   
 
@@ -253,7 +254,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
                
                 if (e.Criteria != null)
                 {
-                    strFilterExpr = e.Criteria.ToString();
+                    strFilterExpr = "[" + e.Column.FieldName + "] like @Filter";
                     SplitToGetOp = strFilterExpr.Split(']');
                     strFilterExpr = SplitToGetOp[1].ToString();
 
@@ -264,7 +265,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
                                            when DpSlipsIssued_SlipType=5 then 'Delivery Out [CM Payout]' when   DpSlipsIssued_SlipType=6 then 'Pool-To-Pool Transfers' 
                                            when   DpSlipsIssued_SlipType=7 then 'On Market' when   DpSlipsIssued_SlipType=8 then 'Off Market' when   DpSlipsIssued_SlipType=9 then 'Inter-Depository' when   DpSlipsIssued_SlipType=10 then 'Pledge & Hypothecation' 
                                             when   DpSlipsIssued_SlipType=11 then 'SLB Instructions' when   DpSlipsIssued_SlipType=12 then 'Demat Request Forms' when   DpSlipsIssued_SlipType=13 
-                                            then 'Remat Request Forms' when DpSlipsIssued_SlipType=100 then 'Delivery Instruction [On/Off Mkt]' end as strDpSlipsIssued_SlipType, DpSlipsIssued_SlipFrom,DpSlipsIssued_SlipTo,case when DpSlipsIssued_ForPOA='Y' then 'Yes' else 'No' end as DpSlipsIssued_ForPOA,Convert(varchar(20),DpSlipsUsage_IssueDate,106) as DpSlipsUsage_IssueDate,DpSlipsIssued_TotalBooks ", @"DpSlipsIssued_DPID in (Select exch_tmcode from tbl_master_companyExchange where exch_membershiptype='" + segment + "') ) as t1 where t1.benName " + strFilterExpr + "", "Convert(datetime,DpSlipsUsage_IssueDate,106) DESC");
+                                            then 'Remat Request Forms' when DpSlipsIssued_SlipType=100 then 'Delivery Instruction [On/Off Mkt]' end as strDpSlipsIssued_SlipType, DpSlipsIssued_SlipFrom,DpSlipsIssued_SlipTo,case when DpSlipsIssued_ForPOA='Y' then 'Yes' else 'No' end as DpSlipsIssued_ForPOA,Convert(varchar(20),DpSlipsUsage_IssueDate,106) as DpSlipsUsage_IssueDate,DpSlipsIssued_TotalBooks ", @"DpSlipsIssued_DPID in (Select exch_tmcode from tbl_master_companyExchange where exch_membershiptype='" + segment + "') ) as t1 where t1.benName " + strFilterExpr + "", "Convert(datetime,DpSlipsUsage_IssueDate,106) DESC", Filter);
                   
                   
                     
@@ -284,7 +285,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
             {
                 if (e.Criteria != null)
                 {
-                    strFilterExpr = e.Criteria.ToString();
+                    strFilterExpr = "[" + e.Column.FieldName + "] like @Filter";
 
 
 
@@ -297,7 +298,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
                                             when   DpSlipsIssued_SlipType=11 then 'SLB Instructions' when   DpSlipsIssued_SlipType=12 then 'Demat Request Forms' when   DpSlipsIssued_SlipType=13 
                                             then 'Remat Request Forms' when DpSlipsIssued_SlipType=100 then 'Delivery Instruction [On/Off Mkt]' end as strDpSlipsIssued_SlipType, DpSlipsIssued_SlipFrom,DpSlipsIssued_SlipTo,
                                             case when DpSlipsIssued_ForPOA='Y' then 'Yes' else 'No' 
-                                            end as DpSlipsIssued_ForPOA,Convert(varchar(20),DpSlipsUsage_IssueDate,106) as DpSlipsUsage_IssueDate,DpSlipsIssued_TotalBooks ", @"DpSlipsIssued_DPID in (Select exch_tmcode from tbl_master_companyExchange where exch_membershiptype='" + segment + "') AND " + strFilterExpr + " ", "Convert(datetime,DpSlipsUsage_IssueDate,106) DESC");
+                                            end as DpSlipsIssued_ForPOA,Convert(varchar(20),DpSlipsUsage_IssueDate,106) as DpSlipsUsage_IssueDate,DpSlipsIssued_TotalBooks ", @"DpSlipsIssued_DPID in (Select exch_tmcode from tbl_master_companyExchange where exch_membershiptype='" + segment + "') AND " + strFilterExpr + " ", "Convert(datetime,DpSlipsUsage_IssueDate,106) DESC", Filter);
 
                     
                     gridStcokIssue.DataSource = DtFilter;
@@ -314,7 +315,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
             {
                 if (e.Criteria != null)
                 {
-                    strFilterExpr = e.Criteria.ToString();
+                    strFilterExpr = "[" + e.Column.FieldName + "] like @Filter";
 
 
 
@@ -327,7 +328,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
                                             when   DpSlipsIssued_SlipType=11 then 'SLB Instructions' when   DpSlipsIssued_SlipType=12 then 'Demat Request Forms' when   DpSlipsIssued_SlipType=13 
                                             then 'Remat Request Forms' when DpSlipsIssued_SlipType=100 then 'Delivery Instruction [On/Off Mkt]' end as strDpSlipsIssued_SlipType, DpSlipsIssued_SlipFrom,DpSlipsIssued_SlipTo,
                                             case when DpSlipsIssued_ForPOA='Y' then 'Yes' else 'No' 
-                                            end as DpSlipsIssued_ForPOA,Convert(varchar(20),DpSlipsUsage_IssueDate,106) as DpSlipsUsage_IssueDate,DpSlipsIssued_TotalBooks ", @"DpSlipsIssued_DPID in (Select exch_tmcode from tbl_master_companyExchange where exch_membershiptype='" + segment + "') AND " + strFilterExpr + " ", "Convert(datetime,DpSlipsUsage_IssueDate,106) DESC");
+                                            end as DpSlipsIssued_ForPOA,Convert(varchar(20),DpSlipsUsage_IssueDate,106) as DpSlipsUsage_IssueDate,DpSlipsIssued_TotalBooks ", @"DpSlipsIssued_DPID in (Select exch_tmcode from tbl_master_companyExchange where exch_membershiptype='" + segment + "') AND " + strFilterExpr + " ", "Convert(datetime,DpSlipsUsage_IssueDate,106) DESC", Filter);
 
                     
                     gridStcokIssue.DataSource = DtFilter;
@@ -345,7 +346,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
             {
                 if (e.Criteria != null)
                 {
-                    strFilterExpr = e.Criteria.ToString();
+                    strFilterExpr = "[" + e.Column.FieldName + "] like @Filter";
 
 
 
@@ -356,7 +357,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
                                            when DpSlipsIssued_SlipType=5 then 'Delivery Out [CM Payout]' when   DpSlipsIssued_SlipType=6 then 'Pool-To-Pool Transfers' 
                                            when   DpSlipsIssued_SlipType=7 then 'On Market' when   DpSlipsIssued_SlipType=8 then 'Off Market' when   DpSlipsIssued_SlipType=9 then 'Inter-Depository' when   DpSlipsIssued_SlipType=10 then 'Pledge & Hypothecation' 
                                             when   DpSlipsIssued_SlipType=11 then 'SLB Instructions' when   DpSlipsIssued_SlipType=12 then 'Demat Request Forms' when   DpSlipsIssued_SlipType=13 
-                                            then 'Remat Request Forms' when DpSlipsIssued_SlipType=100 then 'Delivery Instruction [On/Off Mkt]' end as strDpSlipsIssued_SlipType, DpSlipsIssued_SlipFrom,DpSlipsIssued_SlipTo,case when DpSlipsIssued_ForPOA='Y' then 'Yes' else 'No' end as DpSlipsIssued_ForPOA,Convert(varchar(20),DpSlipsUsage_IssueDate,106) as DpSlipsUsage_IssueDate,DpSlipsIssued_TotalBooks ", @"DpSlipsIssued_DPID in (Select exch_tmcode from tbl_master_companyExchange where exch_membershiptype='" + segment + "') AND " + strFilterExpr + " ", "Convert(datetime,DpSlipsUsage_IssueDate,106) DESC");
+                                            then 'Remat Request Forms' when DpSlipsIssued_SlipType=100 then 'Delivery Instruction [On/Off Mkt]' end as strDpSlipsIssued_SlipType, DpSlipsIssued_SlipFrom,DpSlipsIssued_SlipTo,case when DpSlipsIssued_ForPOA='Y' then 'Yes' else 'No' end as DpSlipsIssued_ForPOA,Convert(varchar(20),DpSlipsUsage_IssueDate,106) as DpSlipsUsage_IssueDate,DpSlipsIssued_TotalBooks ", @"DpSlipsIssued_DPID in (Select exch_tmcode from tbl_master_companyExchange where exch_membershiptype='" + segment + "') AND " + strFilterExpr + " ", "Convert(datetime,DpSlipsUsage_IssueDate,106) DESC", Filter);
 
                   
                   
@@ -374,7 +375,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
             {
                 if (e.Criteria != null)
                 {
-                    strFilterExpr = e.Criteria.ToString();
+                    strFilterExpr = "[" + e.Column.FieldName + "] like @Filter";
 
 
 
@@ -385,7 +386,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
                                            when DpSlipsIssued_SlipType=5 then 'Delivery Out [CM Payout]' when   DpSlipsIssued_SlipType=6 then 'Pool-To-Pool Transfers' 
                                            when   DpSlipsIssued_SlipType=7 then 'On Market' when   DpSlipsIssued_SlipType=8 then 'Off Market' when   DpSlipsIssued_SlipType=9 then 'Inter-Depository' when   DpSlipsIssued_SlipType=10 then 'Pledge & Hypothecation' 
                                             when   DpSlipsIssued_SlipType=11 then 'SLB Instructions' when   DpSlipsIssued_SlipType=12 then 'Demat Request Forms' when   DpSlipsIssued_SlipType=13 
-                                            then 'Remat Request Forms' when DpSlipsIssued_SlipType=100 then 'Delivery Instruction [On/Off Mkt]' end as strDpSlipsIssued_SlipType, DpSlipsIssued_SlipFrom,DpSlipsIssued_SlipTo,case when DpSlipsIssued_ForPOA='Y' then 'Yes' else 'No' end as DpSlipsIssued_ForPOA,Convert(varchar(20),DpSlipsUsage_IssueDate,106) as DpSlipsUsage_IssueDate,DpSlipsIssued_TotalBooks ", @"DpSlipsIssued_DPID in (Select exch_tmcode from tbl_master_companyExchange where exch_membershiptype='" + segment + "') AND " + strFilterExpr + " ", "Convert(datetime,DpSlipsUsage_IssueDate,106) DESC");
+                                            then 'Remat Request Forms' when DpSlipsIssued_SlipType=100 then 'Delivery Instruction [On/Off Mkt]' end as strDpSlipsIssued_SlipType, DpSlipsIssued_SlipFrom,DpSlipsIssued_SlipTo,case when DpSlipsIssued_ForPOA='Y' then 'Yes' else 'No' end as DpSlipsIssued_ForPOA,Convert(varchar(20),DpSlipsUsage_IssueDate,106) as DpSlipsUsage_IssueDate,DpSlipsIssued_TotalBooks ", @"DpSlipsIssued_DPID in (Select exch_tmcode from tbl_master_companyExchange where exch_membershiptype='" + segment + "') AND " + strFilterExpr + " ", "Convert(datetime,DpSlipsUsage_IssueDate,106) DESC", Filter);
 
                     
                   
@@ -413,8 +414,9 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
                     SpliVaalue = value.Split('%');
                     strFilterExpr = SpliVaalue[0].ToString();
 
-                    DateTime TSFU = Convert.ToDateTime(strFilterExpr);
-                    strFilterExpr = TSFU.ToString("yyyy-MM-dd");
+                    DateTime TSFU;
+                    strFilterExpr = DateTime.TryParse(strFilterExpr, out TSFU) ? TSFU.ToString("yyyy-MM-dd") : null;
+                    SqlParameter[] IssueDate = { new SqlParameter("@IssueDate", (object)strFilterExpr ?? DBNull.Value) };
 
 
 
@@ -425,7 +427,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
                                            when DpSlipsIssued_SlipType=5 then 'Delivery Out [CM Payout]' when   DpSlipsIssued_SlipType=6 then 'Pool-To-Pool Transfers' 
                                            when   DpSlipsIssued_SlipType=7 then 'On Market' when   DpSlipsIssued_SlipType=8 then 'Off Market' when   DpSlipsIssued_SlipType=9 then 'Inter-Depository' when   DpSlipsIssued_SlipType=10 then 'Pledge & Hypothecation' 
                                             when   DpSlipsIssued_SlipType=11 then 'SLB Instructions' when   DpSlipsIssued_SlipType=12 then 'Demat Request Forms' when   DpSlipsIssued_SlipType=13 
-                                            then 'Remat Request Forms' when DpSlipsIssued_SlipType=100 then 'Delivery Instruction [On/Off Mkt]' end as strDpSlipsIssued_SlipType, DpSlipsIssued_SlipFrom,DpSlipsIssued_SlipTo,case when DpSlipsIssued_ForPOA='Y' then 'Yes' else 'No' end as DpSlipsIssued_ForPOA,Convert(varchar(20),DpSlipsUsage_IssueDate,106) as DpSlipsUsage_IssueDate,DpSlipsIssued_TotalBooks ", @"DpSlipsIssued_DPID in (Select exch_tmcode from tbl_master_companyExchange where exch_membershiptype='" + segment + "') AND DpSlipsUsage_IssueDate='" + strFilterExpr + @"'", "Convert(datetime,DpSlipsUsage_IssueDate,106) DESC");
+                                            then 'Remat Request Forms' when DpSlipsIssued_SlipType=100 then 'Delivery Instruction [On/Off Mkt]' end as strDpSlipsIssued_SlipType, DpSlipsIssued_SlipFrom,DpSlipsIssued_SlipTo,case when DpSlipsIssued_ForPOA='Y' then 'Yes' else 'No' end as DpSlipsIssued_ForPOA,Convert(varchar(20),DpSlipsUsage_IssueDate,106) as DpSlipsUsage_IssueDate,DpSlipsIssued_TotalBooks ", @"DpSlipsIssued_DPID in (Select exch_tmcode from tbl_master_companyExchange where exch_membershiptype='" + segment + "') AND DpSlipsUsage_IssueDate=@IssueDate", "Convert(datetime,DpSlipsUsage_IssueDate,106) DESC", IssueDate);
 
                   
                   
