@@ -40,8 +40,8 @@ public partial class management_subbrkgsetup4 : System.Web.UI.Page, System.Web.S
         {
             txtproductid.Attributes.Add("onkeyup", "CallAjax(this,'ProductHrchy',event)");
             txtappentity.Attributes.Add("onkeyup", "CallAjaxAppEntity(this,'SearchSUBBRKGSETUP_BRKGCLIENTGROUP',event)");
-            lblClientName.Text = Request.QueryString["clientname"].ToString();
-            lblclientid.Text = Request.QueryString["clientid"].ToString();
+            lblClientName.Text = Server.HtmlEncode(Request.QueryString["clientname"].ToString());
+            lblclientid.Text = Server.HtmlEncode(Request.QueryString["clientid"].ToString());
             
 
             exchangesegmentwisedisplay();
@@ -348,67 +348,69 @@ public partial class management_subbrkgsetup4 : System.Web.UI.Page, System.Web.S
     {
 
         string connectionString = ConfigurationSettings.AppSettings["DBConnectionDefault"];
-        SqlConnection con = new SqlConnection(connectionString);
-        con.Open();
-
-        SqlCommand myCommand = new SqlCommand("[Sp_SubBrokerageDetailInsert]", con);
-        myCommand.CommandType = CommandType.StoredProcedure;
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_MainID", Request.QueryString["brkgmainid"].ToString());
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_MktSegment", ddlmarketseg.Value.ToString());
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_BrkgFor", ddlbrokeragefor.Value.ToString());
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_InstrType", ddlinstrumenttype.Value.ToString());
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_ProductID", txtproductid_hidden.Text.ToString());
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_BrkgType", ddlbrokeragetype.Value.ToString());
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_TranType", ddltransttype.Value.ToString());
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_CalculateOn", ddlcalculateon.Value.ToString());
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_FlateRate", txtflatamt.Text.ToString());
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_FlatPer", ddlflatper.Value.ToString());
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_Rate", (txtrate.Text.Trim() == "" ? "0.000000" : txtrate.Text.Trim()));
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_MinAmount", (txtminamt.Text.Trim() == "" ? "0.000000" : txtminamt.Text));
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_MinPer", ddlminper.Value.ToString());
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_MaxAmount", (txtmaxamt.Text.Trim() == "" ? "0.000000" : txtmaxamt.Text));
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_MaxPer", ddlmaxper.Value.ToString());
-
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_CreateUser", Session["userid"].ToString());
-        myCommand.Parameters.AddWithValue("@SubBrokerageDetail_CreateDateTime", Convert.ToDateTime(DateTime.Today));
-
-        if (ddlapplfor.SelectedItem.Value.ToString() == "1")
+        using (SqlConnection con = new SqlConnection(connectionString))
         {
-            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_BrkgGroup", "NA");
-            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_BrkgClient", "NA");
-            myCommand.CommandTimeout = 0;
-            myCommand.ExecuteNonQuery();
-            ClientScript.RegisterStartupScript(this.GetType(), "js", "<script>alert('Inserted Successfully!!!')</script>");
-            string strSub = "";
-            strSub = "<script language='javascript'>window.opener.PopulateGrid();window.close();</script>";
-            ClientScript.RegisterStartupScript(this.GetType(), "JScript", strSub);
-            
-        }
-        else  if (txtappentity_hidden.Text.ToString() != "")
-        {
+            con.Open();
 
-            if (ddlapplfor.SelectedItem.Value.ToString() == "2")
+            SqlCommand myCommand = new SqlCommand("[Sp_SubBrokerageDetailInsert]", con);
+            myCommand.CommandType = CommandType.StoredProcedure;
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_MainID", Request.QueryString["brkgmainid"].ToString());
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_MktSegment", ddlmarketseg.Value.ToString());
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_BrkgFor", ddlbrokeragefor.Value.ToString());
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_InstrType", ddlinstrumenttype.Value.ToString());
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_ProductID", txtproductid_hidden.Text.ToString());
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_BrkgType", ddlbrokeragetype.Value.ToString());
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_TranType", ddltransttype.Value.ToString());
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_CalculateOn", ddlcalculateon.Value.ToString());
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_FlateRate", txtflatamt.Text.ToString());
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_FlatPer", ddlflatper.Value.ToString());
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_Rate", (txtrate.Text.Trim() == "" ? "0.000000" : txtrate.Text.Trim()));
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_MinAmount", (txtminamt.Text.Trim() == "" ? "0.000000" : txtminamt.Text));
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_MinPer", ddlminper.Value.ToString());
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_MaxAmount", (txtmaxamt.Text.Trim() == "" ? "0.000000" : txtmaxamt.Text));
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_MaxPer", ddlmaxper.Value.ToString());
+
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_CreateUser", Session["userid"].ToString());
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_CreateDateTime", Convert.ToDateTime(DateTime.Today));
+
+            if (ddlapplfor.SelectedItem.Value.ToString() == "1")
             {
                 myCommand.Parameters.AddWithValue("@SubBrokerageDetail_BrkgGroup", "NA");
-                myCommand.Parameters.AddWithValue("@SubBrokerageDetail_BrkgClient", txtappentity_hidden.Text.ToString());
-                
-            }
-            else if (ddlapplfor.SelectedItem.Value.ToString() == "3")
-            {
-                myCommand.Parameters.AddWithValue("@SubBrokerageDetail_BrkgGroup", txtappentity_hidden.Text.ToString());
                 myCommand.Parameters.AddWithValue("@SubBrokerageDetail_BrkgClient", "NA");
+                myCommand.CommandTimeout = 0;
+                myCommand.ExecuteNonQuery();
+                ClientScript.RegisterStartupScript(this.GetType(), "js", "<script>alert('Inserted Successfully!!!')</script>");
+                string strSub = "";
+                strSub = "<script language='javascript'>window.opener.PopulateGrid();window.close();</script>";
+                ClientScript.RegisterStartupScript(this.GetType(), "JScript", strSub);
+            
             }
+            else  if (txtappentity_hidden.Text.ToString() != "")
+            {
 
-            myCommand.CommandTimeout = 0;
-            myCommand.ExecuteNonQuery();
-            ClientScript.RegisterStartupScript(this.GetType(), "js", "<script>alert('Inserted Successfully!!!')</script>");
-            string strSub = "";
-            strSub = "<script language='javascript'>window.opener.PopulateGrid();window.close();</script>";
-            ClientScript.RegisterStartupScript(this.GetType(), "JScript", strSub);
-        }
-        else
-        {
-            ClientScript.RegisterStartupScript(this.GetType(), "js", "<script>alert('Please Enter App. Entity!!')</script>");
+                if (ddlapplfor.SelectedItem.Value.ToString() == "2")
+                {
+                    myCommand.Parameters.AddWithValue("@SubBrokerageDetail_BrkgGroup", "NA");
+                    myCommand.Parameters.AddWithValue("@SubBrokerageDetail_BrkgClient", txtappentity_hidden.Text.ToString());
+                
+                }
+                else if (ddlapplfor.SelectedItem.Value.ToString() == "3")
+                {
+                    myCommand.Parameters.AddWithValue("@SubBrokerageDetail_BrkgGroup", txtappentity_hidden.Text.ToString());
+                    myCommand.Parameters.AddWithValue("@SubBrokerageDetail_BrkgClient", "NA");
+                }
+
+                myCommand.CommandTimeout = 0;
+                myCommand.ExecuteNonQuery();
+                ClientScript.RegisterStartupScript(this.GetType(), "js", "<script>alert('Inserted Successfully!!!')</script>");
+                string strSub = "";
+                strSub = "<script language='javascript'>window.opener.PopulateGrid();window.close();</script>";
+                ClientScript.RegisterStartupScript(this.GetType(), "JScript", strSub);
+            }
+            else
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "js", "<script>alert('Please Enter App. Entity!!')</script>");
+            }
         }
     }
     #endregion
