@@ -38,16 +38,22 @@ public class TradesTests
         string sym = Site.Unique("INMX"), file = sym + ".csv";
         int pid = Commodity(sym, "2026-04-30");
         string html = await site.Get(Icx + "frm_INMXClosingRates.aspx");
-        var form = new MultipartFormDataContent();
-        foreach (Match m in Regex.Matches(html, "<input type=\"hidden\" name=\"([^\"]*)\"[^>]*value=\"([^\"]*)\""))
-            form.Add(new StringContent(WebUtility.HtmlDecode(m.Groups[2].Value)), m.Groups[1].Value);
-        form.Add(new StringContent("Save"), "BtnSave");
-        form.Add(new ByteArrayContent(Encoding.ASCII.GetBytes($"TradeDate,Symbol,Expiry,Rate\n2026-04-10,{sym},2026-04-30,1234.5\n")), "MarketStatsSelectFile", file);
-        string done = await (await site.Http.PostAsync(site.Url, form)).Content.ReadAsStringAsync();
+        async Task<string> Upload(string name, string text)
+        {
+            var form = new MultipartFormDataContent();
+            foreach (Match m in Regex.Matches(html, "<input type=\"hidden\" name=\"([^\"]*)\"[^>]*value=\"([^\"]*)\""))
+                form.Add(new StringContent(WebUtility.HtmlDecode(m.Groups[2].Value)), m.Groups[1].Value);
+            form.Add(new StringContent("Save"), "BtnSave");
+            form.Add(new ByteArrayContent(Encoding.ASCII.GetBytes(text)), "MarketStatsSelectFile", name);
+            return await (await site.Http.PostAsync(site.Url, form)).Content.ReadAsStringAsync();
+        }
+        string done = await Upload(file, $"TradeDate,Symbol,Expiry,Rate\n2026-04-10,{sym},2026-04-30,1234.5\n");
         Assert.Contains("alert('Import Successfully!')", done);
         Assert.Equal(1234.5m, Site.Scalar($"select ComClosingRates_Rate from Trans_ComClosingRates where ComClosingRates_ProductSeriesID={pid} and ComClosingRates_Date='2026-04-10'"));
         Assert.False(File.Exists("/tmp/enterprise_csvsql/" + file));
         Assert.Contains("alert('Selected File Cannot Be Blank!')", await site.PostBack(html, new() { ["BtnSave"] = "Save" }));
+        Assert.Contains("alert('Import Failed", await Upload("bad" + file, "TradeDate,Symbol,Expiry,Rate\nnot a date,x,y,z\n"));
+        Assert.Equal(HttpStatusCode.NotFound, (await site.Http.GetAsync("/CSVFiles/Upload/bad" + file)).StatusCode);
     }
 
     [Fact]

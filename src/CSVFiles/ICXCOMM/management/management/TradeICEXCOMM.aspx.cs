@@ -13,7 +13,18 @@ public partial class management_TradeICEXCOMM : System.Web.UI.Page
 {
     Converter oconverter = new Converter();
     DBEngine oDBEngine = new DBEngine(ConfigurationSettings.AppSettings["DBConnectionDefault"]);
-    private static DataSet ds = new DataSet();
+    // each user's trades, kept in the session: a static data set was shared by all users of the page
+    private DataSet ds
+    {
+        get
+        {
+            if (Session["TradeICEXCOMM_ds"] == null)
+            {
+                Session["TradeICEXCOMM_ds"] = new DataSet();
+            }
+            return (DataSet)Session["TradeICEXCOMM_ds"];
+        }
+    }
     private int pageindex;
     private int pagecount;
     private int pageSize;

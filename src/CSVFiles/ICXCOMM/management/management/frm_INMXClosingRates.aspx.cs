@@ -25,9 +25,9 @@ public partial class management_frm_INMXClosingRates : System.Web.UI.Page
     private string date;
     private string isin;
     private string settlementId;
-    private static string path;
-    private static string path1;
-    private static string FileName;
+    private string path;
+    private string path1;
+    private string FileName;
     private static string s;
     private static string pathHolding;
     private static string pathRemat;
@@ -88,7 +88,8 @@ public partial class management_frm_INMXClosingRates : System.Web.UI.Page
 
 
                 hdfname.Value = FileName;
-                //OVERWRITING FILES
+                //SAVED UNDER A NAME OF OUR OWN, NOT THE CLIENT'S: THE UPLOAD FOLDER IS SERVED BY THE SITE
+                FileName = Guid.NewGuid().ToString() + ".csv";
                 string uploadedFileName = Server.MapPath(ConfigurationManager.AppSettings["SaveCSV"].ToString() + FileName);
                 MarketStatsSelectFile.PostedFile.SaveAs(uploadedFileName);
                 FileInfo info = new System.IO.FileInfo(uploadedFileName);
@@ -142,7 +143,15 @@ public partial class management_frm_INMXClosingRates : System.Web.UI.Page
         }
         catch (Exception ex)
         {
-
+            if (FIICXCSV != null && FIICXCSV.Exists)
+            {
+                FIICXCSV.Delete();
+            }
+            if (System.IO.File.Exists(path))
+            {
+                System.IO.File.Delete(path);
+            }
+            Page.ClientScript.RegisterStartupScript(this.GetType(), "PageScript", "<script language='javascript'>alert('Import Failed: " + HttpUtility.JavaScriptStringEncode(ex.Message) + "');</script>");
         }
     }
 
