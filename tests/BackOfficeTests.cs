@@ -159,7 +159,8 @@ public class BackOfficeTests
     public async Task InsuranceAddSavesTheMainEntryClosingThePreviousThenAddsADetail()
     {
         var (insurer, orc, tds, product, prodName) = Insurance();
-        string previous = Main(insurer, orc, tds, "2026-01-01");
+        string previous = Main(insurer, orc, tds, "2026-01-01"), later = Main(insurer, orc, tds, "2026-09-01");
+        Site.Exec($"update Config_InsCommissionMain set InsCommissionMain_DateTo='2026-12-31' where InsCommissionMain_ID={later}");
         var site = await User("1");
         string html = await site.Get(INS + $"ADD~{insurer}~Life Insurer");
         Assert.Contains("Demo Brokers Ltd", html);
@@ -182,7 +183,7 @@ public class BackOfficeTests
     {
         var (insurer, orc, tds, product, prodName) = Insurance();
         string main = Main(insurer, orc, tds, "2026-04-01");
-        Site.Exec($"insert into Config_InsCommissionDetail (InsCommissionDetail_MainID, InsCommissionDetail_ProductID, InsCommissionDetail_PremiumMode, InsCommissionDetail_BusinessType, InsCommissionDetail_UpfrontRate, InsCommissionDetail_SpecialDateFrom, InsCommissionDetail_SpecialDateTo) values ({main},'{product}','Y','I',2,'2026-05-01','2026-05-31')");
+        string detail = Id($"insert into Config_InsCommissionDetail (InsCommissionDetail_MainID, InsCommissionDetail_ProductID, InsCommissionDetail_PremiumMode, InsCommissionDetail_BusinessType, InsCommissionDetail_UpfrontRate, InsCommissionDetail_STaxORC, InsCommissionDetail_SpecialDateFrom, InsCommissionDetail_SpecialDateTo) values ({main},'{product}','Y','I',2,'18','2026-05-01','2026-05-31') returning InsCommissionDetail_ID");
         var site = await User("1");
         string html = await site.Get(INS + $"EDIT~{insurer}~Life Insurer~{main}");
         Assert.Contains($"{orc} Agency", html);
@@ -190,5 +191,13 @@ public class BackOfficeTests
         html = await site.PostBack(html, Detail(product), "ASPxCallbackPanel1", "AddNew~~");
         Assert.Equal("N~This product has been already added.", Js(html, "ASPxCallbackPanel1", "cpLast"));
         Assert.Equal(1L, Site.Scalar($"select count(*) from Config_InsCommissionDetail where InsCommissionDetail_MainID={main}"));
+        var noSpecialDates = Detail(product);
+        noSpecialDates["deivefrom"] = noSpecialDates["deriveto"] = "";
+        Assert.Equal("Y", Js(await site.PostBack(html, noSpecialDates, "ASPxCallbackPanel1", "AddNew~~"), "ASPxCallbackPanel1", "cpLast"));
+        Assert.Equal(2L, Site.Scalar($"select count(*) from Config_InsCommissionDetail where InsCommissionDetail_MainID={main}"));
+        var cleared = Detail(product);
+        cleared["txtServieceTax"] = "";
+        await site.PostBack(html, cleared, "ASPxCallbackPanel1", $"UpdateOld~{detail}~~");
+        Assert.Equal(DBNull.Value, Site.Scalar($"select InsCommissionDetail_STaxORC from Config_InsCommissionDetail where InsCommissionDetail_ID={detail}"));
     }
 }

@@ -78,7 +78,7 @@ public partial class management_frm_insurancecommission_ReceivableSetup_AddEdit 
             btnsave.Enabled = false;
 
             string[,] keyVal;
-            keyVal = oDBEngine.GetFieldValue(" Config_InsCommissionMain ", " top 1 InsCommissionMain_ID ", " InsCommissionMain_CompanyID='" + HttpContext.Current.Session["LastCompany"].ToString() + "' and InsCommissionMain_InsurerID='" + SqlText(Request.QueryString["id"].Split('~')[1]) + "' and InsCommissionMain_ORCCompanyID='" + SqlText(txtORCcompany_hidden.Text) + "' and InsCommissionMain_TDSType='" + SqlText(txtApplicableTDS_hidden.Text) + "'", 1, " InsCommissionMain_DateFrom desc");
+            keyVal = oDBEngine.GetFieldValue(" Config_InsCommissionMain ", " top 1 InsCommissionMain_ID ", " InsCommissionMain_CompanyID='" + HttpContext.Current.Session["LastCompany"].ToString() + "' and InsCommissionMain_InsurerID='" + SqlText(Request.QueryString["id"].Split('~')[1]) + "' and InsCommissionMain_ORCCompanyID='" + SqlText(txtORCcompany_hidden.Text) + "' and InsCommissionMain_TDSType='" + SqlText(txtApplicableTDS_hidden.Text) + "'", 1, " InsCommissionMain_ID desc");
            
             Session["KeyVal"] = keyVal[0, 0].ToString();
             
@@ -109,7 +109,7 @@ public partial class management_frm_insurancecommission_ReceivableSetup_AddEdit 
                 }
                 else
                 {
-                    if ((Convert.ToDateTime(getDate[0, 0].ToString()) != Convert.ToDateTime(deivefrom.Value.ToString())) && (Convert.ToDateTime(deriveto.Value.ToString())) > (Convert.ToDateTime(getDate[0, 0].ToString())))
+                    if (deivefrom.Value == null || deriveto.Value == null || ((Convert.ToDateTime(getDate[0, 0].ToString()) != Convert.ToDateTime(deivefrom.Value.ToString())) && (Convert.ToDateTime(deriveto.Value.ToString())) > (Convert.ToDateTime(getDate[0, 0].ToString()))))
                     {
                         addDetails(data);
                     }
@@ -226,6 +226,10 @@ public partial class management_frm_insurancecommission_ReceivableSetup_AddEdit 
             if (txtServieceTax.Text.Trim() != "")
             {
                 valueToSave = valueToSave + ",InsCommissionDetail_STaxORC='" + SqlText(txtServieceTax.Text) + "'";
+            }
+            else
+            {
+                valueToSave = valueToSave + ",InsCommissionDetail_STaxORC=null";
             }
 
             if (deivefrom.Value != null)
@@ -371,7 +375,7 @@ public partial class management_frm_insurancecommission_ReceivableSetup_AddEdit 
 
     void bindGrid()
     {
-        if (Session["KeyVal"] != "")
+        if (Convert.ToString(Session["KeyVal"]) != "")
         {
             DataTable listDT = oDBEngine.GetDataTable(" [Config_InsCommissionDetail] ", " [InsCommissionDetail_ID],(case InsCommissionDetail_ProductID when 'All' then 'All' else (select prds_description from tbl_master_products where prds_internalId=[InsCommissionDetail_ProductID]) end) as product, (case [InsCommissionDetail_PremiumMode] when 'M' then 'Monthly' when 'Q' then 'Quarterly' when 'H' then 'Half-Yearly' when 'Y' then 'Yearly' when 'A' then 'Any' else 'N/A' end) as mode, (case [InsCommissionDetail_BusinessType] when 'I' then 'Individual-Resident' when 'C' then 'Corporate' when 'T' then 'Trust' when 'N' then 'Individual-Non Resident' when 'A' then 'Any' else 'N/A' end) as Type, [InsCommissionDetail_UpfrontRate],[InsCommissionDetail_UpfrontSlab],[InsCommissionDetail_ORCRate],[InsCommissionDetail_ORCSlab]", " [InsCommissionDetail_MainID]=" + Session["KeyVal"].ToString());
             BrokerageDetailGrid.DataSource = listDT.DefaultView;
