@@ -120,11 +120,19 @@ public class BackOfficeTests
         Assert.Contains($"<option value=\"{uom}\">", html);
         html = await site.PostBack(html, target: "ASPxCallbackPanel1", argument: "Add");
         Assert.Matches("name=\"txtProductName\"[^>]*value=\"" + name + "\"|value=\"" + name + "\"[^>]*name=\"txtProductName\"", html);
+        Assert.Matches("name=\"ddlAssayerName\"[^>]*>\\s*<option selected=\"selected\" value=\"0\">Select</option>", html);
         html = await site.PostBack(html, new() { ["txtTickerSymbol"] = ticker, ["txtTradingLot"] = "10", ["ddlTradingUnit"] = uom, ["ddlExchange"] = exch, ["ddlAssayerName"] = assayerId, ["dtpExpiryDate"] = "31-12-2026" },
             "ASPxCallbackPanel1", "Add_Save");
         Assert.Equal("Successfully Saved", Js(html, "ASPxCallbackPanel1", "cpIsInsert"));
         Assert.Equal($"FUTCOM|FF|7|10|{uom}|{exch}|{assayerId}|2026-12-31", Site.Scalar($"select Commodity_Identifier||'|'||Commodity_Tickerseries||'|'||Commodity_ExchangeSegmentID||'|'||Commodity_TradingLot||'|'||Commodity_TradingUnitID||'|'||Commodity_Exchange||'|'||Commodity_AssayerID||'|'||Commodity_ExpiryDate::date from Master_Commodity where Commodity_ProductID={product} and Commodity_TickerSymbol='{ticker}'"));
         Assert.Contains(ticker, Row(await site.PostBack(html, target: "gridDerivativesDetails"), assayer));
+        string noExpiry = Id($"insert into Master_Commodity (Commodity_ProductID, Commodity_ExchangeSegmentID, Commodity_TickerSymbol, Commodity_TradingUnitID) values ({product},7,'{Site.Unique("NOEXP")}',{uom}) returning Commodity_ProductSeriesID");
+        Assert.Contains("<option selected=\"selected\" value=\"1\">Fixed</option>", await site.PostBack(html, target: "ASPxCallbackPanel1", argument: "Edit~" + noExpiry));
+        string option = Id($"insert into Master_Products (Products_Name, Products_ProductTypeID, Products_ProductSubTypeID, Products_OptionType, Products_ExerciseStyle) values ('{Site.Unique("GoldCall")}',11,35,'CALL','EUROPIEAN') returning Products_ID");
+        html = await site.PostBack(await site.Get(PCD + option), target: "ASPxCallbackPanel1", argument: "Add");
+        html = await site.PostBack(html, new() { ["txtTickerSymbol"] = ticker, ["ddlTradingUnit"] = uom, ["ddlExpiryType"] = "2", ["dtpEffectivedate"] = "01-04-2026", ["txtStrikePrice"] = "" }, "ASPxCallbackPanel1", "Add_Save");
+        Assert.Equal("Successfully Saved", Js(html, "ASPxCallbackPanel1", "cpIsInsert"));
+        Assert.Equal("OPTCOM|CE|0|2026-04-01|9999-12-31", Site.Scalar($"select Commodity_Identifier||'|'||Commodity_Tickerseries||'|'||Commodity_StrikePrice::int||'|'||Commodity_EffectiveDate::date||'|'||Commodity_ExpiryDate::date from Master_Commodity where Commodity_ProductID={option}"));
     }
 
     [Fact]

@@ -27,21 +27,24 @@ public partial class management_frmProductComDerivativeDetails : System.Web.UI.P
         if (!IsPostBack)
         {
             DataTable dt = oDBEngine.GetDataTable("Master_Assayer", "Assayer_ID,Assayer_Name", "Assayer_ID is not null");
-            dt.Rows.Add(0, "Select");
+            dt.Rows.InsertAt(dt.NewRow(), 0);
+            dt.Rows[0].ItemArray = new object[] { 0, "Select" };
             ddlAssayerName.DataSource = dt;
             ddlAssayerName.DataTextField = "Assayer_Name";
             ddlAssayerName.DataValueField = "Assayer_ID";
             ddlAssayerName.DataBind();
             
             DataTable dt2 = oDBEngine.GetDataTable("Master_WareHouse", "WareHouse_ID,WareHouse_Name", "WareHouse_ID is not null");
-            dt2.Rows.Add(0, "Select");
+            dt2.Rows.InsertAt(dt2.NewRow(), 0);
+            dt2.Rows[0].ItemArray = new object[] { 0, "Select" };
             ddlWareHouse.DataSource = dt2;
             ddlWareHouse.DataTextField = "WareHouse_Name";
             ddlWareHouse.DataValueField = "WareHouse_ID";
             ddlWareHouse.DataBind();
 
             DataTable dt3 = oDBEngine.GetDataTable("Master_Exchange", "Exchange_ID,Exchange_ShortName+' - '+Exchange_Name as Exchange_Name", "Exchange_IsCommodity='Y'");
-            dt3.Rows.Add(0, "Select");
+            dt3.Rows.InsertAt(dt3.NewRow(), 0);
+            dt3.Rows[0].ItemArray = new object[] { 0, "Select" };
             ddlExchange.DataSource = dt3;
             ddlExchange.DataTextField = "Exchange_Name";
             ddlExchange.DataValueField = "Exchange_ID";
@@ -240,7 +243,7 @@ public partial class management_frmProductComDerivativeDetails : System.Web.UI.P
                     {
                         ddlExchange.SelectedIndex = 0;
                     }
-                    if (Convert.ToDateTime(dr["Commodity_ExpiryDate"].ToString())== Convert.ToDateTime("9999-12-31"))
+                    if (dr["Commodity_ExpiryDate"] != DBNull.Value && Convert.ToDateTime(dr["Commodity_ExpiryDate"].ToString())== Convert.ToDateTime("9999-12-31"))
                     {
                         ddlExpiryType.SelectedIndex = 1;
                         ASPxCallbackPanel1.JSProperties["cpExpiryTypeRolling"] = "2";
@@ -391,14 +394,14 @@ public partial class management_frmProductComDerivativeDetails : System.Web.UI.P
                 workRow[1] = Session["ExchangeSegmentID"].ToString();
                 workRow[2] = txtTickerCode.Text.Trim();
                 workRow[3] = ddlExpiryType.SelectedItem.Text == "Fixed" ? dtpExpiryDate.Value : "9999-12-31";
-                workRow[4] = ddlExpiryType.SelectedItem.Text == "Fixed" ? dtpEffectivedate.Value : "9999-12-31";
+                workRow[4] = dtpEffectivedate.Value;
                 workRow[5] = txtTradingLot.Text.Trim() == string.Empty ? "0.00" : txtTradingLot.Text.Trim();
                 workRow[6] = ddlTradingUnit.SelectedValue;
                 workRow[7] = txtDeliveryLot.Text.Trim() == string.Empty ? "0.00" : txtDeliveryLot.Text.Trim();
                 workRow[8] = ddlDeliveryUnit.SelectedValue;
                 workRow[9] = txtQuoteLot.Text.Trim() == string.Empty ? "0.00" : txtQuoteLot.Text.Trim();
                 workRow[10] = ddlQuoteUnit.SelectedValue;
-                workRow[11] = IdentifierSeries[0] == "FUTCOM" ? "0.00" : txtStrikePrice.Text.Trim();
+                workRow[11] = IdentifierSeries[0] == "FUTCOM" || txtStrikePrice.Text.Trim() == string.Empty ? "0.00" : txtStrikePrice.Text.Trim();
                 workRow[12] = txtPriceTick.Text.Trim() == string.Empty ? "0.00" : txtPriceTick.Text.Trim();
                 workRow[13] = ddlExpiryType.SelectedItem.Text == "Fixed" ? dtpContractStartDate.Value : "9999-12-31";
                 workRow[14] = ddlExpiryType.SelectedItem.Text == "Fixed" ? dtpContractEndDate.Value : "9999-12-31";
