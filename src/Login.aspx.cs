@@ -24,9 +24,9 @@ public partial class Login : System.Web.UI.Page
         HttpContext.Current.Session["LastFinYear"] = user[0, 6];
         HttpContext.Current.Session["userbranchHierarchy"] = user[0, 7];
         string returnUrl = Request.QueryString["ReturnUrl"];
-        Uri target;
+        Uri target = null;
         bool local = !string.IsNullOrEmpty(returnUrl) && Uri.TryCreate(Request.Url, returnUrl, out target) && target.Scheme == Request.Url.Scheme && target.Authority == Request.Url.Authority;
-        Response.Redirect(local ? new Uri(Request.Url, returnUrl).PathAndQuery : "~/management/management/TradeIncentive.aspx");
+        Response.Redirect(local ? target.PathAndQuery : "~/management/management/TradeIncentive.aspx");
     }
 
     // user_password holds "iterations:salt:hash", salt and hash in base64, the hash being PBKDF2 (HMAC-SHA256) of the password
