@@ -3,7 +3,7 @@ using Xunit;
 
 public class BackOfficeTests
 {
-    const string DP = "/1_Bo_trans/management/trans/frm_cdslIssuedSlipStock.aspx?type=", PCD = "/SoldaVik/Project/management/frmProductComDerivativeDetails.aspx?id=",
+    const string DP = "/management/frm_cdslIssuedSlipStock.aspx?type=", PCD = "/management/frmProductComDerivativeDetails.aspx?id=",
         INS = "/Reports/ASPxGridView/management/frm_insurancecommission_ReceivableSetup_AddEdit.aspx?id=";
 
     static string Id(string sql) => Site.Scalar(sql).ToString();
