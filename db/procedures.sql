@@ -116,7 +116,7 @@ where t.comexchangetrades_segment=$1 and t.comexchangetrades_companyid=$4 and t.
  and (coalesce($7,'')!~'^[0-9, '']+$' or t.comexchangetrades_productseriesid::text=any(sp_idlist($7)))
 order by 1$$;
 
-create function Import_INMXClosingRates_Zalverel(Module text, FilePath text, ModifyUser int default null) returns int language plpgsql set client_min_messages = warning as $$
+create function Import_INMXClosingRates_CSV(Module text, FilePath text, ModifyUser int default null) returns int language plpgsql set client_min_messages = warning as $$
 declare n int;
 begin
  drop table if exists _inmx;

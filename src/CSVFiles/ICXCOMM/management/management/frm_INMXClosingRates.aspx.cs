@@ -117,7 +117,7 @@ public partial class management_frm_INMXClosingRates : System.Web.UI.Page
                 InputValue[2] = Session["userid"].ToString();
 
 
-                SQLProcedures.SelectProcedureArr("Import_INMXClosingRates_Zalverel", InputName, InputType, InputValue);
+                SQLProcedures.SelectProcedureArr("Import_INMXClosingRates_CSV", InputName, InputType, InputValue);
 
 
                 //import end
