@@ -414,8 +414,8 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
                     SpliVaalue = value.Split('%');
                     strFilterExpr = SpliVaalue[0].ToString();
 
-                    DateTime TSFU;
-                    strFilterExpr = DateTime.TryParse(strFilterExpr, out TSFU) ? TSFU.ToString("yyyy-MM-dd") : null;
+                    DateTime filterDate;
+                    strFilterExpr = DateTime.TryParse(strFilterExpr, out filterDate) ? filterDate.ToString("yyyy-MM-dd") : null;
                     SqlParameter[] IssueDate = { new SqlParameter("@IssueDate", (object)strFilterExpr ?? DBNull.Value) };
 
 
