@@ -582,7 +582,7 @@ public partial class management_expirytradegenerationCOMM : System.Web.UI.Page, 
         }
         if (ASNQTY.Text.ToString().Trim() != "")
         {
-            ASNQTY.Text = oconverter.getFormattedvalueWithounDecimalPlaceOriginalSign(Convert.ToDecimal(Convert.ToString(ASNQTY.Text.ToString().Trim())));
+            ASNQTY.Text = oconverter.getFormattedvalueWithounDecimalPlaceOriginalSign(Convert.ToDecimal(ASNQTY.Text.ToString().Trim()));
         }
 
     }

@@ -371,7 +371,7 @@ public partial class management_subbrkgsetup4 : System.Web.UI.Page, System.Web.S
             myCommand.Parameters.AddWithValue("@SubBrokerageDetail_MaxPer", ddlmaxper.Value.ToString());
 
             myCommand.Parameters.AddWithValue("@SubBrokerageDetail_CreateUser", Session["userid"].ToString());
-            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_CreateDateTime", Convert.ToDateTime(DateTime.Today));
+            myCommand.Parameters.AddWithValue("@SubBrokerageDetail_CreateDateTime", DateTime.Today);
 
             if (ddlapplfor.SelectedItem.Value.ToString() == "1")
             {
@@ -435,7 +435,7 @@ public partial class management_subbrkgsetup4 : System.Web.UI.Page, System.Web.S
         updatefield = updatefield + ",SUBBrokerageDetail_MaxAmount='" + SqlEscape(txtmaxamt.Text.ToString()) + "'";
         updatefield = updatefield + ",SUBBrokerageDetail_MaxPer='" + SqlEscape(ddlmaxper.Value.ToString()) + "'";
         updatefield = updatefield + ",SubBrokerageDetail_ModifyUser='" + Session["userid"].ToString() + "'";
-        updatefield = updatefield + ",SubBrokerageDetail_ModifyDateTime='" + Convert.ToDateTime(DateTime.Today) + "'";
+        updatefield = updatefield + ",SubBrokerageDetail_ModifyDateTime='" + DateTime.Today + "'";
         if (ddlapplfor.SelectedItem.Value.ToString() == "1")
         {
             updatefield = updatefield + ",SUBBrokerageDetail_brkggroup=" + "null";

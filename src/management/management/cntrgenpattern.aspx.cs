@@ -36,7 +36,7 @@ public partial class management_cntrgenpattern : System.Web.UI.Page
         }
         if (!IsPostBack)
         {
-            txtTranDate.Value = Convert.ToDateTime(DateTime.Today);
+            txtTranDate.Value = DateTime.Today;
         }
         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "heightL", "<script>height();</script>");
         fillGrid();
