@@ -125,8 +125,8 @@ public partial class management_expirytradegenerationCOMM : System.Web.UI.Page, 
         cmd.Parameters.AddWithValue("@instrumenttype", "Fut");
         cmd.Parameters.AddWithValue("@Finyear", HttpContext.Current.Session["LastFinYear"].ToString());
         cmd.Parameters.AddWithValue("@creatuser", HttpContext.Current.Session["userid"].ToString());
-        cmd.Parameters.AddWithValue("@Settno", (Session["LastSettNo"].ToString()).Substring(0, 7));
-        cmd.Parameters.AddWithValue("@SettType", (Session["LastSettNo"].ToString()).Substring(7, 1));
+        cmd.Parameters.AddWithValue("@Settno", Session["LastSettNo"].ToString().Substring(0, 7));
+        cmd.Parameters.AddWithValue("@SettType", Session["LastSettNo"].ToString().Substring(7, 1));
 
         SqlDataAdapter da2 = new SqlDataAdapter();
         da2.SelectCommand = cmd;
@@ -281,11 +281,11 @@ public partial class management_expirytradegenerationCOMM : System.Web.UI.Page, 
                 }
                 if (dtt.Rows[j]["EXCQTY"] != DBNull.Value)
                 {
-                    dr1["EXC Qty"] = oconverter.formatmoneyinUs(Convert.ToDecimal(dtt.Rows[j]["EXCQTY"].ToString())); ;
+                    dr1["EXC Qty"] = oconverter.formatmoneyinUs(Convert.ToDecimal(dtt.Rows[j]["EXCQTY"].ToString()));
                 }
                 if (dtt.Rows[j]["ASNQTY"] != DBNull.Value)
                 {
-                    dr1["ASN Qty"] = oconverter.formatmoneyinUs(Convert.ToDecimal(dtt.Rows[j]["ASNQTY"].ToString())); ;
+                    dr1["ASN Qty"] = oconverter.formatmoneyinUs(Convert.ToDecimal(dtt.Rows[j]["ASNQTY"].ToString()));
                 }
 
 

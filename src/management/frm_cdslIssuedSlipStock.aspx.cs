@@ -450,7 +450,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
 
     protected void gridStcokIssue_RowDeleting(object sender, DevExpress.Web.Data.ASPxDataDeletingEventArgs e)
     {
-        (gridStcokIssue.JSProperties)["cpReturnMsg"] = null;
+        gridStcokIssue.JSProperties["cpReturnMsg"] = null;
 
         string IDKey = e.Keys["DpSlipsIssued_ID"].ToString();
 
@@ -475,7 +475,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
         //Fetch the Value.
         if (DT.Rows.Count > 0)
         {
-            (gridStcokIssue.JSProperties)["cpReturnMsg"] = DT.Rows[0][0].ToString();
+            gridStcokIssue.JSProperties["cpReturnMsg"] = DT.Rows[0][0].ToString();
         }
         DT.Clear();
 
@@ -493,7 +493,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
             adap.SelectCommand = myCommand;
             adap.Fill(DT);
             myCommand.Dispose();
-            myConnection.Close(); ;
+            myConnection.Close();
         }
         gridStcokIssue.DataSource = DT;
         gridStcokIssue.DataBind();

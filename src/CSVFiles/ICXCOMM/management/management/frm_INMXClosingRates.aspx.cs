@@ -93,7 +93,7 @@ public partial class management_frm_INMXClosingRates : System.Web.UI.Page
                 string uploadedFileName = Server.MapPath(ConfigurationManager.AppSettings["SaveCSV"].ToString() + FileName);
                 MarketStatsSelectFile.PostedFile.SaveAs(uploadedFileName);
                 FileInfo info = new System.IO.FileInfo(uploadedFileName);
-                path = System.IO.Path.Combine(@ConfigurationManager.AppSettings["SaveCSVsql"], FileName);
+                path = System.IO.Path.Combine(ConfigurationManager.AppSettings["SaveCSVsql"], FileName);
                 FIICXCSV = new System.IO.FileInfo(uploadedFileName);
                 System.IO.File.Copy(uploadedFileName, path, true);
 
