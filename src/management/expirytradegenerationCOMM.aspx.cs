@@ -256,13 +256,10 @@ public partial class management_expirytradegenerationCOMM : System.Web.UI.Page, 
 
             dt.Rows.Add(dr);
 
-            DataView Rview = new DataView();
-            Rview = ds.Tables[1].DefaultView;
+            DataView Rview = ds.Tables[1].DefaultView;
             Rview.RowFilter = "PRODUCTID='" + cmbscrip.Items[i].Value + "'";
 
-            DataTable dtt = new DataTable();
-
-            dtt = Rview.ToTable();
+            DataTable dtt = Rview.ToTable();
 
             for (int j = 0; j < dtt.Rows.Count; j++)
             {
@@ -476,9 +473,7 @@ public partial class management_expirytradegenerationCOMM : System.Web.UI.Page, 
 
 
 
-        string reportheader = "";
-
-        reportheader = "Report For : " + oconverter.ArrangeDate2(dtFor.Value.ToString());
+        string reportheader = "Report For : " + oconverter.ArrangeDate2(dtFor.Value.ToString());
 
         strTable = "<table width=\"100%\" border=" + Convert.ToChar(34) + "1" + Convert.ToChar(34) + " cellpadding=" + 0 + " cellspacing=" + 0 + " class=" + Convert.ToChar(34) + "gridcellleft" + Convert.ToChar(34) + ">";
         strTable = strTable + "<tr><td align=\"left\" colspan=5 style=\"color:Blue;\">" + reportheader + "</td></tr></table>";
@@ -764,8 +759,7 @@ public partial class management_expirytradegenerationCOMM : System.Web.UI.Page, 
 
     private void footer()
     {
-        string str = string.Empty;
-        str = "<table width=\"100%\" border=" + Convert.ToChar(34) + "0" + Convert.ToChar(34) + " cellpadding=" + 0 + " cellspacing=" + 0 + " class=" + Convert.ToChar(34) + "gridcellleft" + Convert.ToChar(34) + ">";
+        string str = "<table width=\"100%\" border=" + Convert.ToChar(34) + "0" + Convert.ToChar(34) + " cellpadding=" + 0 + " cellspacing=" + 0 + " class=" + Convert.ToChar(34) + "gridcellleft" + Convert.ToChar(34) + ">";
 
         if (Convert.ToDecimal(ViewState["SUMBUY"].ToString()) != 0)
         {

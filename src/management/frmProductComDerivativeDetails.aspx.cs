@@ -355,9 +355,7 @@ public partial class management_frmProductComDerivativeDetails : System.Web.UI.P
                 
                 #region Dataset Creation For Derivatives
                 DataSet dsProductCommodityDerivatives = new DataSet();
-                DataTable dtProductCommodityDerivatives = new DataTable();
-
-                dtProductCommodityDerivatives = dsProductCommodityDerivatives.Tables.Add();
+                DataTable dtProductCommodityDerivatives = dsProductCommodityDerivatives.Tables.Add();
 
                 dtProductCommodityDerivatives.Columns.Add(new DataColumn("ProductID", typeof(System.Int32)));
                 dtProductCommodityDerivatives.Columns.Add(new DataColumn("ExchangeSegmentID", typeof(System.Int32)));

@@ -214,9 +214,7 @@ public partial class management_frm_cdslIssuedSlipStock : System.Web.UI.Page, Sy
 
             if (e.Column.EditFormCaption.ToString() == "Slip Type")
             {
-                string[] SplitToGetOp;
-
-                SplitToGetOp = null;
+                string[] SplitToGetOp = null;
 
                 if (e.Criteria != null)
                 {

@@ -380,9 +380,7 @@ public partial class management_subbrkgsetup4 : System.Web.UI.Page, System.Web.S
                 myCommand.CommandTimeout = 0;
                 myCommand.ExecuteNonQuery();
                 ClientScript.RegisterStartupScript(this.GetType(), "js", "<script>alert('Inserted Successfully!!!')</script>");
-                string strSub = "";
-                strSub = "<script language='javascript'>window.opener.PopulateGrid();window.close();</script>";
-                ClientScript.RegisterStartupScript(this.GetType(), "JScript", strSub);
+                ClientScript.RegisterStartupScript(this.GetType(), "JScript", "<script language='javascript'>window.opener.PopulateGrid();window.close();</script>");
             
             }
             else  if (txtappentity_hidden.Text.ToString() != "")
@@ -403,9 +401,7 @@ public partial class management_subbrkgsetup4 : System.Web.UI.Page, System.Web.S
                 myCommand.CommandTimeout = 0;
                 myCommand.ExecuteNonQuery();
                 ClientScript.RegisterStartupScript(this.GetType(), "js", "<script>alert('Inserted Successfully!!!')</script>");
-                string strSub = "";
-                strSub = "<script language='javascript'>window.opener.PopulateGrid();window.close();</script>";
-                ClientScript.RegisterStartupScript(this.GetType(), "JScript", strSub);
+                ClientScript.RegisterStartupScript(this.GetType(), "JScript", "<script language='javascript'>window.opener.PopulateGrid();window.close();</script>");
             }
             else
             {
@@ -445,9 +441,7 @@ public partial class management_subbrkgsetup4 : System.Web.UI.Page, System.Web.S
                                     updatefield,
                                     "SUBBrokerageDetail_ID='" + SqlEscape(Request.QueryString["brkgmainid"].ToString()) + "'");
                 ClientScript.RegisterStartupScript(this.GetType(), "js", "<script>alert('Updated Successfully !!')</script>");
-                string strSub = "";
-                strSub = "<script language='javascript'>window.opener.PopulateGrid();window.close();</script>";
-                ClientScript.RegisterStartupScript(this.GetType(), "JScript", strSub);
+                ClientScript.RegisterStartupScript(this.GetType(), "JScript", "<script language='javascript'>window.opener.PopulateGrid();window.close();</script>");
 
         }
         else if (txtappentity_hidden.Text.ToString() != "")
@@ -469,9 +463,7 @@ public partial class management_subbrkgsetup4 : System.Web.UI.Page, System.Web.S
                                     updatefield,
                                     "SUBBrokerageDetail_ID='" + SqlEscape(Request.QueryString["brkgmainid"].ToString()) + "'");
             ClientScript.RegisterStartupScript(this.GetType(), "js", "<script>alert('Updated Successfully !!')</script>");
-            string strSub = "";
-            strSub = "<script language='javascript'>window.opener.PopulateGrid();window.close();</script>";
-            ClientScript.RegisterStartupScript(this.GetType(), "JScript", strSub);
+            ClientScript.RegisterStartupScript(this.GetType(), "JScript", "<script language='javascript'>window.opener.PopulateGrid();window.close();</script>");
         }
         else
         {

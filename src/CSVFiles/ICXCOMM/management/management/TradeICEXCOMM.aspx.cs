@@ -139,24 +139,15 @@ public partial class management_TradeICEXCOMM : System.Web.UI.Page
     protected void btncancel_Click(object sender, EventArgs e)
     {
 
-        System.Data.DataTable dt = new System.Data.DataTable();
-
-        dt = ds.Tables[0];
-        Session["KeyVal1"] = dt;
+        Session["KeyVal1"] = ds.Tables[0];
     }
     protected void btnremaining_Click(object sender, EventArgs e)
     {
-        System.Data.DataTable dt = new System.Data.DataTable();
-
-        dt = ds.Tables[0];
-        Session["KeyVal1"] = dt;
+        Session["KeyVal1"] = ds.Tables[0];
     }
     protected void btndefault_Click(object sender, EventArgs e)
     {
-        System.Data.DataTable dt = new System.Data.DataTable();
-
-        dt = ds.Tables[0];
-        Session["KeyVal1"] = dt;
+        Session["KeyVal1"] = ds.Tables[0];
     }
     protected void grdTradeProcess_RowCreated(object sender, GridViewRowEventArgs e)
     {

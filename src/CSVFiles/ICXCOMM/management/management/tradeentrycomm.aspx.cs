@@ -106,7 +106,6 @@ public partial class management_tradeentrycomm : System.Web.UI.Page
     private void EmptyData()
     {
         DataTable dt = new DataTable();
-        dt = new DataTable();
         dt.Columns.Add(new DataColumn("ComExchangeTrades_Id", typeof(string)));
         dt.Columns.Add(new DataColumn("Name", typeof(string)));
         dt.Columns.Add(new DataColumn("ScripName", typeof(string)));
@@ -219,8 +218,7 @@ public partial class management_tradeentrycomm : System.Web.UI.Page
             string RowVal = e.CommandArgument.ToString().Trim();
             string SafeRowVal = RowVal.Replace("'", "''");
 
-            DataTable DtResult = new DataTable();
-            DtResult = oDBEngine.GetDataTable("Trans_ComExchangeTrades", "ComExchangeTrades_CustTransactionID", "isnull(ComExchangeTrades_TransactionType,'')='ENTRD' and (ComExchangeTrades_ID='" + SafeRowVal + "' or ComExchangeTrades_CounterPartyID='" + SafeRowVal + "') and ComExchangeTrades_TradeDate='" + DtFor.Value + "' and ComExchangeTrades_Segment='" + Convert.ToInt32(Session["usersegid"].ToString().Trim()) + "' and  ComExchangeTrades_CompanyID='" + Session["LastCompany"].ToString() + "' and ComExchangeTrades_CustTransactionID is null", null);
+            DataTable DtResult = oDBEngine.GetDataTable("Trans_ComExchangeTrades", "ComExchangeTrades_CustTransactionID", "isnull(ComExchangeTrades_TransactionType,'')='ENTRD' and (ComExchangeTrades_ID='" + SafeRowVal + "' or ComExchangeTrades_CounterPartyID='" + SafeRowVal + "') and ComExchangeTrades_TradeDate='" + DtFor.Value + "' and ComExchangeTrades_Segment='" + Convert.ToInt32(Session["usersegid"].ToString().Trim()) + "' and  ComExchangeTrades_CompanyID='" + Session["LastCompany"].ToString() + "' and ComExchangeTrades_CustTransactionID is null", null);
             if (DtResult.Rows.Count > 0)
             {
                 ScriptManager.RegisterStartupScript(this, this.GetType(), "EditPopUp", "FnPopUp('" + RowVal.ToString().Trim() + "','Edit');", true);
