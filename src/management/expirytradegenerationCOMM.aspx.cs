@@ -630,19 +630,16 @@ public partial class management_expirytradegenerationCOMM : System.Web.UI.Page, 
             TextBox ASNQTY = (TextBox)row.FindControl("txtASNQTY");
 
             int i = row.DataItemIndex;
+            if (ds.Tables[1].Rows[i]["EXCQTY"] != DBNull.Value)
             {
-                if (ds.Tables[1].Rows[i]["EXCQTY"] != DBNull.Value)
-                {
-                    EXCQTY.Enabled = true;
-                    ASNQTY.Enabled = false;
-                }
+                EXCQTY.Enabled = true;
+                ASNQTY.Enabled = false;
+            }
 
-                if (ds.Tables[1].Rows[i]["ASNQTY"] != DBNull.Value)
-                {
-                    EXCQTY.Enabled = false;
-                    ASNQTY.Enabled = true;
-                }
-
+            if (ds.Tables[1].Rows[i]["ASNQTY"] != DBNull.Value)
+            {
+                EXCQTY.Enabled = false;
+                ASNQTY.Enabled = true;
             }
         }
     }
