@@ -13,7 +13,7 @@ public partial class management_TradeICEXCOMM : System.Web.UI.Page
 {
     Converter oconverter = new Converter();
     DBEngine oDBEngine = new DBEngine(ConfigurationSettings.AppSettings["DBConnectionDefault"]);
-    // each user's trades, kept in the session: a static data set was shared by all users of the page
+    // each user's own trades, kept in that user's session
     private DataSet ds
     {
         get
